@@ -1,0 +1,18 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace LSystemSpace
+{
+    class UserPlayer : Player
+    {
+        public UserPlayer(float startingEnergy, LSystemGame parent, string name, string possessiveName, Color color) : base(startingEnergy, parent, name, possessiveName, color) { }
+
+        /// <summary>
+        /// Only defers to Player.
+        /// </summary>
+        public override void Update(float deltaT)
+        {
+            base.Update(deltaT);
+        }
+    }
+}
