@@ -17,7 +17,7 @@ namespace LSystemSpace
             this.ClientSize = new Size(560, 320);
             this.StartPosition = FormStartPosition.CenterScreen;
 
-            Label heading = new Label();
+            System.Windows.Forms.Label heading = new System.Windows.Forms.Label();
             heading.Text = "An error has occurred and the game must close. The details below are saved in ErrorLog.txt.";
             heading.SetBounds(10, 10, 540, 36);
 
@@ -27,7 +27,7 @@ namespace LSystemSpace
             errorText.ScrollBars = ScrollBars.Both;
             errorText.SetBounds(10, 50, 540, 220);
 
-            Button ok = new Button();
+            System.Windows.Forms.Button ok = new System.Windows.Forms.Button();
             ok.Text = "OK";
             ok.DialogResult = DialogResult.OK;
             ok.SetBounds(470, 280, 80, 28);
