@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace LSystemSpace.Tests
+{
+    /// <summary>
+    /// The real game as Program.Main builds it, stepped frame by frame on one thread of its own (the
+    /// window's events belong to the thread that made it). Settings live in a fresh folder.
+    /// </summary>
+    public sealed class GameFixture : IDisposable
+    {
+        readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+        public static readonly string ConfigHome = Path.Combine(Path.GetTempPath(), "lsystemgame-tests-" + Guid.NewGuid().ToString("N"));
+        public LSystemGame Game;
+
+        public GameFixture()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
+            Thread thread = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            Do(() => { Game = new LSystemGame(); Game.RunOneFrame(); });
+        }
+
+        /// <summary>Runs an action on the game's thread and rethrows what it throws.</summary>
+        public void Do(Action action)
+        {
+            Exception error = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                work.Add(() => { try { action(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+                done.Wait();
+            }
+            if (error != null)
+                throw new Exception("On the game's thread: " + error.Message, error);
+        }
+
+        public void Step(int frames = 1)
+        {
+            Do(() => { for (int i = 0; i < frames; i++) Game.RunOneFrame(); });
+        }
+
+        /// <summary>Steps until the condition holds, at most the given number of frames.</summary>
+        public bool StepUntil(Func<bool> condition, int maxFrames = 600)
+        {
+            bool met = false;
+            Do(() => { for (int i = 0; i < maxFrames && !(met = condition()); i++) Game.RunOneFrame(); });
+            return met;
+        }
+
+        /// <summary>Clicks the centre of a drawn element of the current screen: press, then release.</summary>
+        public void Click(UIObject element)
+        {
+            Do(() =>
+            {
+                Vector2 c = element.topLeft + element.scaledSize / 2;
+                MouseState up = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+                MouseState down = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+                Screen screen = ScreenManager.Instance.currentScreen;
+                screen.TestMouse(up, up);
+                screen.TestMouse(down, up);
+                screen.TestMouse(up, down);
+            });
+        }
+
+        /// <summary>The first button with this ID in a screen's element tree.</summary>
+        public static Button Find(Screen screen, UIID.ID id)
+        {
+            foreach (UIObject e in screen.elements)
+            {
+                Button b = Find(e, id);
+                if (b != null) return b;
+            }
+            return null;
+        }
+
+        static Button Find(UIObject e, UIID.ID id)
+        {
+            if (e is Button && ((Button)e).ID == id) return (Button)e;
+            if (e.InnerElements != null)
+                foreach (UIObject child in e.InnerElements)
+                {
+                    Button b = Find(child, id);
+                    if (b != null) return b;
+                }
+            return null;
+        }
+
+        public void Dispose()
+        {
+            Do(() => Game.Dispose());
+            work.CompleteAdding();
+        }
+    }
+
+    [CollectionDefinition("Game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}
