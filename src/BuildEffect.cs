@@ -46,9 +46,9 @@ namespace LSystemSpace
                 vertices[i].Texcoord = texcoords[i];
             }
 
-            // The on-screen indicator is shown only for another player's cyclers, but it is always
-            // registered so the manager can track it.
-            bool showOnScreen = entity.owner != LSystemGame.instance.UserPlayer && entity.whichEntity == Entity.CYCLER;
+            // The on-screen indicator is shown only for another player's missile launchers, but it
+            // is always registered so the manager can track it.
+            bool showOnScreen = entity.owner != LSystemGame.instance.UserPlayer && entity.whichEntity == Entity.MISSILE_TURRET;
             OnScreenIndicatorManager.instance.Add(new OnScreenIndicator(this, entity, position, color), showOnScreen);
         }
 

@@ -56,7 +56,7 @@ namespace LSystemSpace
         }
 
         //use this constructor if you don't want to display any info
-        public BuildObjective(int whichEntity, List<Vector3> locations)
+        public BuildObjective(int whichEntity, List<Vector3> locations = null)
         {
             this.whichEntity = whichEntity;
             if (locations == null)

@@ -51,7 +51,7 @@ namespace LSystemSpace
 
 	    Entity targetEntity;
 
-		public CameraTransition(Vector3 targetPos, Entity targetEntity, float endCameraDistance, float startCameraSpin, float endCameraSpin, bool zoomToMap, float transitionTime, float startTimeMultiplier, float endTimeMultiplier, Curve curve, Curve timeCurve, bool fadeInUI, StrongEntity destroyEntity, bool showMouse, bool nothingShouldDie, CameraTransition next)
+		public CameraTransition(Vector3 targetPos, Entity targetEntity, float endCameraDistance, float startCameraSpin, float endCameraSpin, bool zoomToMap, float transitionTime, float startTimeMultiplier, float endTimeMultiplier, Curve curve, Curve timeCurve, bool fadeInUI = false, StrongEntity destroyEntity = null, bool showMouse = false, bool nothingShouldDie = false, CameraTransition next = null)
 		{
 			this.targetPos = targetPos;
 		    this.startCameraSpin = startCameraSpin;

@@ -10,10 +10,10 @@ namespace LSystemSpace
     public class EnergyNode : StrongEntity
     {
         public EnergyNode(Vector3 position, Color color, Player owner, bool fullHealth)
-            : base(new VertexPoint(position, color, 4.0f), 1.4f, BuildRadii[(int)EntityType.ENERGY], 5, 1, owner, fullHealth)
+            : base(new VertexPoint(position, color, 4.0f), 1.4f, BuildRadii[ENERGY_NODE], 5, 1, owner, fullHealth)
         {
             constantSound = SoundManager.Instance.energyNodeSounds;
-            whichEntity = (int)EntityType.ENERGY;
+            whichEntity = ENERGY_NODE;
             emitsSound = true;
         }
 

@@ -20,6 +20,7 @@ namespace LSystemSpace
 		public const int MISSILE = 7;
 		
 		public const int ENTITY_MAX = 8;
+		public const int EFFECT = 8; // effects live outside the per-type lists
 		
 		/// <summary>
 		/// Types below this value are buildable. The per-type arrays below have exactly this many

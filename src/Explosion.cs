@@ -67,7 +67,7 @@ namespace LSystemSpace
             this.initalLifetime = lifetime;
             lifetimeFraction = 1;
 
-            this.whichEntity = (int)EntityType.Explosion;
+            this.whichEntity = EFFECT;
 
             #region Initialize buffers
 

@@ -20,7 +20,7 @@ namespace LSystemSpace
         public Hit(StrongEntity entity)
             : base(new VertexPoint(Vector3.Zero, Color.White, 0), null)
         {
-            whichEntity = (int)EntityType.HIT;
+            whichEntity = EFFECT;
             this.entity = entity;
             Vector2[] texCoords = new Vector2[4]
             {

@@ -510,7 +510,7 @@ namespace LSystemSpace
             ReColor(lineStructure);
             foreach (Player player in LSystemGame.instance.players)
             {
-                foreach(Entity entity in player.entities[(int)LSystemGame.EntityType.DEFENDER])
+                foreach(Entity entity in player.entities[Entity.DEFENDER])
                 {
                     Defender defender = entity as Defender;
                     if (defender.colorChanger != null) defender.colorChanger.UpdateLevelColor();

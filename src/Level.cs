@@ -29,20 +29,21 @@ namespace LSystemSpace
 
         public int numTips;
         
-        public Level(int number, string name, int seed, bool isSkirmish, bool standardSpawns, HeuristicAIplayer.Difficulty difficulty, List<SpawnPosition> spawns, List<GameEvent> eventList, int skybox, float colorShift, string song, int numTips, float cameraAdjustment)
+        // The parameter names are the ones Levels.cs passes by name; see the fields they fill.
+        public Level(int id, string levelName, int colour, bool rightWin, bool pitLoss, HeuristicAIplayer.Difficulty aiDifficulty, List<SpawnPosition> levelData, List<GameEvent> events, int tutLevel, float arrowLength, string songName, int tutSongID, float pitScale = 0)
         {
-            this.number = number;
-            this.name = name;
-            this.isSkirmish = isSkirmish;
-            this.standardSpawns = standardSpawns;
-            this.spawnPositions = spawns;
-            this.seed = seed;
-            this.eventList = eventList;
-            this.skybox = skybox;
-            this.colorShift = colorShift;
-            this.song = song;
-            this.numTips = numTips;
-            this.cameraAdjustment = cameraAdjustment;
+            this.number = id;
+            this.name = levelName;
+            this.isSkirmish = rightWin;
+            this.standardSpawns = pitLoss;
+            this.spawnPositions = levelData;
+            this.seed = colour;
+            this.eventList = events;
+            this.skybox = tutLevel;
+            this.colorShift = arrowLength;
+            this.song = songName;
+            this.numTips = tutSongID;
+            this.cameraAdjustment = pitScale;
         }
 
         /// <summary>

@@ -89,11 +89,11 @@ namespace LSystemSpace
                     new InfoEvent("It's time to collect some energy. Hold down the left mouse button to access the build menu. Build an Energy Node."),
 
                     new LockEvent(new bool[5] {false, true, true, true, true}),
-                    new BuildObjective((int) Structure.Type.EnergyNode),
+                    new BuildObjective(Entity.ENERGY_NODE),
                     new InfoEvent(""),
                     new DelayEvent(3.5f),
                     new InfoEvent("Your current energy and income are shown at the top left. Notice your energy is now increasing.\n\nBuild an Energy Node at each of the targets."),
-                    new BuildObjective((int) Structure.Type.EnergyNode, new List<Vector3>
+                    new BuildObjective(Entity.ENERGY_NODE, new List<Vector3>
                     {
                         new Vector3(792.3112f, -230.6914f, 696.9191f),
                         new Vector3(476.3402f, -366.5344f, 902.8702f),
@@ -114,11 +114,11 @@ namespace LSystemSpace
                     
                     new LockEvent(new bool[5] {false, false, true, true, true}),
                     new InfoEvent("A competing star must have taken notice of these ruins; you are being attacked by Turrets!\n\nOpen the build menu and build a Turret of your own."),
-                    new BuildObjective((int) Structure.Type.Turret),
+                    new BuildObjective(Entity.TURRET),
                     new InfoEvent(""),
                     new DelayEvent(1),
                     new InfoEvent("Turrets always target the closest enemy structure. The white crosshairs indicate the closest target to your current location.\n\nBuild another Turret."),
-                    new BuildObjective((int) Structure.Type.Turret),
+                    new BuildObjective(Entity.TURRET),
                     new InfoEvent(""),
                     new DelayEvent(1),
                     new InfoEvent("Because all structures regenerate, it takes more than one Turret to destroy them.\n\nFinish off the enemy."),
@@ -779,7 +779,7 @@ namespace LSystemSpace
                     new AIEvent(HeuristicAIplayer.Difficulty.VeryEasy, false, new bool[5] {true, true, true, true, false}),
                     new LockEvent(new bool[5] {true, true, true, false, true}),
                     new InfoEvent("Your Energy Nodes are currently vulnerable to a Missile Launcher attack.\n\nIf the enemy attacks from their base, the Missile Launcher will be protected and you won't be able to destroy it in time.\n\nBuild a Sentinel at the target so that the enemy can't attack you from their base."),
-                    new BuildObjective((int) Structure.Type.Sentinel, new List<Vector3>() { new Vector3(553.0886f, -890.4989f, -1560.99f) }),
+                    new BuildObjective(Entity.DEFENDER, new List<Vector3>() { new Vector3(553.0886f, -890.4989f, -1560.99f) }),
                     new LockEvent(new bool[5] {true, true, false, true, true}),
                     new AIEvent(HeuristicAIplayer.Difficulty.Easy, false, new bool[5] {true, true, true, true, true}),
                     new LockEvent(new bool[5] {true, false, false, false, false}),
@@ -904,13 +904,13 @@ namespace LSystemSpace
                     new SetEnergyEvent(0, 1),
                     new AIEvent(HeuristicAIplayer.Difficulty.VeryEasy, false, new bool[5] {false, false, false, false, true}),
                     new InfoEvent("You are stuck in a deadlock with the enemy.\n\nYou will need a plan of attack -- for now, increase your income and save up some energy."),
-                    new BuildObjective((int) Structure.Type.EnergyNode),
-                    new BuildObjective((int) Structure.Type.EnergyNode),
-                    new BuildObjective((int) Structure.Type.EnergyNode),
+                    new BuildObjective(Entity.ENERGY_NODE),
+                    new BuildObjective(Entity.ENERGY_NODE),
+                    new BuildObjective(Entity.ENERGY_NODE),
                     new SaveObjective(400),
                     new InfoEvent("Let's try to draw the enemy fire to a location closer to their base. This way, we will have a better position to attack from.\n\nBuild a Black Hole at each of the targets."),
                     new LockEvent(new bool[5] {true, true, false, true, true}),
-                    new BuildObjective((int) Structure.Type.BlackHole, new List<Vector3>()
+                    new BuildObjective(Entity.BLACK_HOLE, new List<Vector3>()
                     {
                         new Vector3(1327.642f, -984.0627f, 1069.3f),
                         new Vector3(1341.286f, -1000.443f, 1071.404f),
@@ -922,14 +922,14 @@ namespace LSystemSpace
                     new DelayEvent(3f),
                     new InfoEvent("To draw fire to your Black Holes, build a Sentinel at the target."),
                     new LockEvent(new bool[5] {true, true, true, false, true}),
-                    new BuildObjective((int) Structure.Type.Sentinel, new List<Vector3>()
+                    new BuildObjective(Entity.DEFENDER, new List<Vector3>()
                     {
                         new Vector3(1337.15f, -992.2165f, 1062.227f)
                     }),
                     new LockEvent(new bool[5] {false, false, false, false, true}),
                     new DelayEvent(8f),
                     new InfoEvent("You can now attack from a closer position without drawing enemy fire.\n\nBuild some Turrets at the target."),
-                    new BuildObjective((int) Structure.Type.Turret, new List<Vector3>()
+                    new BuildObjective(Entity.TURRET, new List<Vector3>()
                     {
                         new Vector3(1439.187f, -1019.667f, 1124.319f)
                     }),
@@ -942,7 +942,7 @@ namespace LSystemSpace
                     new DelayEvent(2f),
                     new InfoEvent("There is another tool at your disposal for dealing with deadlocks: Missile Launchers.\n\nWhen you build a Missile Launcher, it locks on to the closest enemy structure. Once it reaches full health, it will launch itself at the target, destroying everything nearby."),
                     new LockEvent(new bool[5] {false, false, false, false, false}),
-                    new BuildObjective((int) Structure.Type.MissileLauncher),
+                    new BuildObjective(Entity.MISSILE_TURRET),
                     new AIEvent(HeuristicAIplayer.Difficulty.VeryEasy, false, new bool[5] {false, true, false, false, true}),
                     new DelayEvent(1f),
                     new InfoEvent("")
@@ -1017,7 +1017,7 @@ namespace LSystemSpace
                     new SetEnergyEvent(40, 0),
                     new SetEnergyEvent(0, 1),
                     new InfoEvent("Sentinels are used to claim territory. They activate when they reach full health.\n\nBuild a Sentinel at the target."),
-                    new BuildObjective((int) Structure.Type.Sentinel, new List<Vector3>()
+                    new BuildObjective(Entity.DEFENDER, new List<Vector3>()
                     {
                         new Vector3(291.1264f, 203.6984f, -144.6259f)
                     }),
@@ -1083,9 +1083,9 @@ namespace LSystemSpace
                     new SetEnergyEvent(150, 1),
                     new AIEvent(HeuristicAIplayer.Difficulty.VeryEasy, false, new bool[5] {false, false, false, true, true}),
                     new InfoEvent("When starting from the basics, it's usually a good idea to build Energy Nodes as fast as possible.\n\nYou can click the left mouse button repeatedly to build quickly.\n\nBuild some Energy Nodes."),
-                    new BuildObjective((int) Structure.Type.EnergyNode),
-                    new BuildObjective((int) Structure.Type.EnergyNode),
-                    new BuildObjective((int) Structure.Type.EnergyNode),
+                    new BuildObjective(Entity.ENERGY_NODE),
+                    new BuildObjective(Entity.ENERGY_NODE),
+                    new BuildObjective(Entity.ENERGY_NODE),
                     new DelayEvent(0.5f),
                     new InfoEvent("When you click to build, you build the currently selected structure type, shown at the top left.\n\nYou can change the currently selected type by building through the build menu, or by using the number keys.\n\nKeep building up income and destroy the enemy Energy Nodes.", 20f),
                 },
@@ -1140,7 +1140,7 @@ namespace LSystemSpace
 
                     new InfoEvent("Your Energy Nodes are in danger!\n\nBuild a Black Hole at the target to absorb the projectiles."),
                     new LockEvent(new bool[5] {true, true, false, true, true}),
-                    new BuildObjective((int) Structure.Type.BlackHole, new List<Vector3>()
+                    new BuildObjective(Entity.BLACK_HOLE, new List<Vector3>()
                     {
                         new Vector3(-665.0632f, -667.8639f, 92.46405f)
                     }),
@@ -1156,7 +1156,7 @@ namespace LSystemSpace
                     
                     new InfoEvent("Though Black Holes don't get targeted by Turrets directly, their gravitational pull allows them to protect nearby structures.\n\nA Black Hole's gravitational pull gets stronger as it gains health.\n\nBuild Energy Nodes at the targets to increase your income."),
                     new LockEvent(new bool[5] {false, true, true, true, true}),
-                    new BuildObjective((int) Structure.Type.EnergyNode, new List<Vector3>()
+                    new BuildObjective(Entity.ENERGY_NODE, new List<Vector3>()
                     {
                         new Vector3(-658.6154f,-659.9932f,75.7001f),
                         new Vector3(-657.3818f,-658.4272f,71.47078f),
@@ -1167,7 +1167,7 @@ namespace LSystemSpace
 
                     new InfoEvent("Now it's time to launch a counter-attack!\n\nTry to build your Turrets further away from the enemy Turrets than your existing structures. That way, the enemy Turrets will keep firing into your Black Hole instead of targetting your newly built Turrets."),
                     new LockEvent(new bool[5] {false, false, false, true, true}),
-                    new BuildObjective((int) Structure.Type.Turret),
+                    new BuildObjective(Entity.TURRET),
                     new AIEvent(HeuristicAIplayer.Difficulty.VeryEasy, false, new bool[5] { true, false, false, true, true}),
                     new SetEnergyEvent(0, 1),
                     new KillObjective(0, 1, false, false),

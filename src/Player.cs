@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace LSystemSpace
 {
     /// <summary>
-    /// Per-player state: energy, income and lists of owned entities indexed by Entity.EntityType.
+    /// Per-player state: energy, income and lists of owned entities indexed by entity type.
     /// </summary>
     public class Player
     {
@@ -31,9 +31,9 @@ namespace LSystemSpace
 
         public Player(float startingEnergy, LSystemGame parent, string name, string possessiveName, Color color)
         {
-            // One list per entity type, sized by NumTypes, so any type cast to int is a valid
+            // One list per entity type, sized by ENTITY_MAX, so any type cast to int is a valid
             // index.
-            this.entities = new List<Entity>[(int)Entity.EntityType.NumTypes];
+            this.entities = new List<Entity>[Entity.ENTITY_MAX];
             this.turretTargets = new List<List<Entity>>();
             this.defenderTargets = new List<List<Entity>>();
             energy = startingEnergy;
@@ -41,7 +41,7 @@ namespace LSystemSpace
             this.possessiveName = possessiveName;
             this.color = color;
             this.parent = parent;
-            for (int i = 0; i < (int)Entity.EntityType.NumTypes; i++)
+            for (int i = 0; i < Entity.ENTITY_MAX; i++)
             {
                 entities[i] = new List<Entity>();
             }
@@ -51,8 +51,8 @@ namespace LSystemSpace
         {
             float root = ROOT_INCOME;
             float maxIncomeBeforeLog = MAX_INCOME_BEFORE_LOG;
-            // Income is driven only by how many Root entities the player owns.
-            income = entities[(int)Entity.EntityType.Root].Count;
+            // Income is driven only by how many energy nodes the player owns.
+            income = entities[Entity.ENERGY_NODE].Count;
             if (income > maxIncomeBeforeLog)//Log system of income
             {
                 // Counts up to 5 pay linearly. From 5 to 7 they also pay linearly, because income
@@ -103,16 +103,16 @@ namespace LSystemSpace
         {
             this.color = color;
 
-            for (int i = 0; i < (int)Entity.EntityType.NumTypes; i++)
+            for (int i = 0; i < Entity.ENTITY_MAX; i++)
             {
-                // These types are skipped by the generic vertex recolor; only GenericTurr gets its
+                // These types are skipped by the generic vertex recolor; only MISSILE_TURRET gets its
                 // vortex particles recolored.
-                if (i == (int)Entity.EntityType.GenericTurr || i == (int)Entity.EntityType.ImmobileTurr ||
-                    i == (int)Entity.EntityType.Avatar || i == (int)Entity.EntityType.Boss)
+                if (i == Entity.MISSILE_TURRET || i == Entity.BLACK_HOLE ||
+                    i == Entity.AVATAR || i == Entity.MISSILE)
                 {
-                    if (i == (int)Entity.EntityType.GenericTurr)//Turrets have their own materials/vertex points
+                    if (i == Entity.MISSILE_TURRET)//Turrets have their own materials/vertex points
                     {
-                        // The foreach casts to Turret, so every entity in the GenericTurr list
+                        // The foreach casts to Turret, so every entity in the MISSILE_TURRET list
                         // must be a Turret.
                         foreach (Turret t in entities[i])
                         {
