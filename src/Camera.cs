@@ -149,7 +149,7 @@ namespace LSystemSpace
             //camera update
             if (LSystemGame.instance.camera.transition == null)//we are not in a cutscene or a transition
             {
-                if ((LSystemGame.instance.uiMode == LSystemGame.UIMode.RunningGame || LSystemGame.instance.uiMode == LSystemGame.UIMode.BuildMenu) && !LSystemGame.instance.gameOver)
+                if ((LSystemGame.instance.uiMode == LSystemGame.UIMode.InGame || LSystemGame.instance.uiMode == LSystemGame.UIMode.BuildMenu) && !LSystemGame.instance.gameOver)
                 {
                     if (!LSystemGame.instance.mapMode && LSystemGame.instance.avatar != null)
                     {
@@ -271,7 +271,7 @@ namespace LSystemSpace
                 skyboxView = Matrix.CreateTranslation(offset / LSystemGame.instance.maxDistanceFromCenter * .075f) * Matrix.Transpose(rotationMatrix) * Matrix.CreateFromYawPitchRoll(0, MathHelper.ToRadians(180), MathHelper.ToRadians(180));
 
                 //set cam percentage
-                if (LSystemGame.instance.uiMode == LSystemGame.UIMode.RunningGame || LSystemGame.instance.uiMode == LSystemGame.UIMode.BuildMenu || LSystemGame.instance.uiMode == LSystemGame.UIMode.Cutscene)
+                if (LSystemGame.instance.uiMode == LSystemGame.UIMode.InGame || LSystemGame.instance.uiMode == LSystemGame.UIMode.BuildMenu || LSystemGame.instance.uiMode == LSystemGame.UIMode.Cutscene)
                 {
                     // 0 when the offset equals targetDistance and 1 at the overview distance; it
                     // divides by zero if targetDistance equals the overview distance.

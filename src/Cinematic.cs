@@ -159,7 +159,7 @@ namespace LSystemSpace
             {
                 // An item starts on the first frame after its StartTime, so one update's lag at
                 // most.
-                if (item.CurrentState == CinematicItem.State.NotStarted &&
+                if (item.CurrentState == CinematicItem.State.Idle &&
                     timeSinceStart > item.StartTime)
                 {
                     item.Start();

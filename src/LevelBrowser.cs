@@ -63,7 +63,7 @@ namespace LSystemSpace
                 new Vector2(300, 0), new Vector2(0, 950), HAlign.Fill, VAlign.Bottom, false, ContentType.Structural, "",
                 new List<UIObject>() 
                 {
-                    new Button(new Vector2(-450, -30), new Vector2(250,65), HAlign.Center, VAlign.Bottom, UIID.ID.PlayButton, 
+                    new Button(new Vector2(-450, -30), new Vector2(250,65), HAlign.Center, VAlign.Bottom, UIID.ID.CustomPlayButton, 
                         "button", "buttonmouseover", "buttonpressed",
                         new List<UIObject>() {new Label(Vector2.Zero, HAlign.Center, VAlign.Center, "Play")}),
                     new Button(new Vector2(-67, -30), new Vector2(250,65), HAlign.Center, VAlign.Bottom, UIID.ID.SaveButton, 

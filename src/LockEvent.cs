@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 
 #if CONTENT
 #else
-using LSystemSpace.Screens;
 
 namespace LSystemSpace
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 
 namespace LSystemSpace
@@ -9,6 +10,21 @@ namespace LSystemSpace
         public static PopupNotification instance;
 
         public bool returnToMainMenu;
+
+        /// <summary>
+        /// Builds the body label, the title box and the OK button, and starts hidden.
+        /// </summary>
+        public PopupNotification()
+            : base(Vector2.Zero, new Vector2(600, 300), HAlign.Center, VAlign.Center, false, ContentType.Rectangle, "boxsmall")
+        {
+            instance = this;
+            InnerElements.Add(new Label(Vector2.Zero, HAlign.Center, VAlign.Center, "", Label.Style.body));
+            InnerElements.Add(new UIObject(new Vector2(0, -40), new Vector2(300, 40), HAlign.Left, VAlign.Top, false, ContentType.Rectangle, "titlebox",
+                new List<UIObject>() { new Label(new Vector2(10, 0), HAlign.Left, VAlign.Center, "") }));
+            InnerElements.Add(new Button(Vector2.Zero, new Vector2(250, 65), HAlign.Center, VAlign.Center, UIID.ID.NotificationOkButton, "button", "buttonmouseover", "buttonpressed",
+                new List<UIObject>() { new Label(Vector2.Zero, HAlign.Center, VAlign.Center, "OK") }));
+            hidden = true;
+        }
 
         /// <summary>
         /// Expects child 0 to be the body label, child 1 to hold the title label, and child 2 to be

@@ -302,7 +302,7 @@ namespace LSystemSpace
             
             // The vertex data is re-uploaded only in these modes. It overwrites the existing
             // buffer, so the vertex count must not exceed the one used in copyToBuffers.
-            if ((LSystemGame.instance.lsystem != null && LSystemGame.instance.uiMode == LSystemGame.UIMode.PlacingEntity)
+            if ((LSystemGame.instance.lsystem != null && LSystemGame.instance.uiMode == LSystemGame.UIMode.InGame)
                 || LSystemGame.instance.uiMode == LSystemGame.UIMode.BuildMenu
                 || LSystemGame.instance.uiMode == LSystemGame.UIMode.Cutscene
                 || LSystemGame.instance.uiMode == LSystemGame.UIMode.PauseMenu)
@@ -1265,7 +1265,7 @@ namespace LSystemSpace
             ScreenManager.Instance.Draw(graphicsDevice, spriteBatch);
             // The cursor is hidden while placing an entity or during a cinematic, and follows the
             // transition during a cutscene.
-            if (LSystemGame.instance.uiMode != LSystemGame.UIMode.PlacingEntity) { 
+            if (LSystemGame.instance.uiMode != LSystemGame.UIMode.InGame) { 
                 if (LSystemGame.instance.uiMode == LSystemGame.UIMode.Cutscene)
                     LSystemGame.instance.IsMouseVisible = camera.transition.showMouse;
                 else if (LSystemGame.instance.uiMode == LSystemGame.UIMode.Cinematic)

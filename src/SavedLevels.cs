@@ -78,7 +78,7 @@ namespace LSystemSpace
             }
             Saved.Insert(0, seed);
             Save();
-            Screens.PopupNotification.instance.ShowNotification("Success", "The level has been saved.", false);
+            PopupNotification.instance.ShowNotification("Success", "The level has been saved.", false);
         }
     }
 }

@@ -170,37 +170,37 @@ namespace LSystemSpace
                     new List<UIObject>()
                     {
                      new Button( new Vector2(-550, 0), new Vector2(200, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, 
-                     UIID.ID.CampaignButton, "button", "buttonmouseover", "buttonpressed", 
+                     UIID.ID.Campaign, "button", "buttonmouseover", "buttonpressed", 
                      new List<UIObject>()
                      {
                          new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Campaign")
                      }),
                      new Button( new Vector2(-275, 0), new Vector2(200, 65), UIObject.HAlign.Center, UIObject.VAlign.Center,
-                     UIID.ID.SkirmishButton, "button", "buttonmouseover", "buttonpressed", 
+                     UIID.ID.Skirmish, "button", "buttonmouseover", "buttonpressed", 
                      new List<UIObject>()
                      {
                          new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Skirmish")
                      }), 
-                     new Button( new Vector2(0, 0), new Vector2(200, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.MultiplayerButton,
+                     new Button( new Vector2(0, 0), new Vector2(200, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.Multiplayer,
                     "button", "buttonmouseover", "buttonpressed", 
                     new List<UIObject>()
                     {
                      new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Multiplayer")
                     }),
-                    new Button( new Vector2(275, 0), new Vector2(200, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.OptionsButton,
+                    new Button( new Vector2(275, 0), new Vector2(200, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.Options,
                     "button", "buttonmouseover", "buttonpressed", 
                     new List<UIObject>()
                     {
                     new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Options")
                     }),
-                     new Button( new Vector2(550, 0), new Vector2(200, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.ExitButton,
+                     new Button( new Vector2(550, 0), new Vector2(200, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.Exit,
                     "button", "buttonmouseover", "buttonpressed", 
                     new List<UIObject>()
                     {
                      new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Exit")
                     }) 
                     } ),
-                    new Button( new Vector2(0, 0), new Vector2(150, 40), UIObject.HAlign.Right, UIObject.VAlign.Bottom, UIID.ID.VisitWebsite, "thumbnailbox", 
+                    new Button( new Vector2(0, 0), new Vector2(150, 40), UIObject.HAlign.Right, UIObject.VAlign.Bottom, UIID.ID.Credits, "thumbnailbox", 
                     "thumbnailboxmouseover", "thumbnailbox", 
                     new List<UIObject>()
                     {
@@ -224,13 +224,13 @@ namespace LSystemSpace
                     new List<UIObject>()
                     {
                         new Button( new Vector2(-233, 0), new Vector2(250, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, 
-                        UIID.ID.AcceptButton, "button", "buttonmouseover", "buttonpressed", 
+                        UIID.ID.OptionsAcceptButton, "button", "buttonmouseover", "buttonpressed", 
                     new List<UIObject>()
                     {
                     new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Accept")
                     }),
                         new Button( new Vector2(233, 0), new Vector2(250, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, 
-                        UIID.ID.CancelButton, "button", "buttonmouseover", "buttonpressed", 
+                        UIID.ID.OptionsCancelButton, "button", "buttonmouseover", "buttonpressed", 
                     new List<UIObject>()
                     {
                     new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Cancel")
@@ -292,7 +292,7 @@ namespace LSystemSpace
                      new UIObject( new Vector2(0, 217.5f), new Vector2(1000, 200), UIObject.HAlign.Center, UIObject.VAlign.Center, false, UIObject.ContentType.Rectangle, "darkener",
                      new List<UIObject>()
                     {
-                        new Button( new Vector2(-186, 0), new Vector2(250, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.PlayButton, "button", "buttonmouseover", "buttonpressed", 
+                        new Button( new Vector2(-186, 0), new Vector2(250, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.SkirmishPlayButton, "button", "buttonmouseover", "buttonpressed", 
                      new List<UIObject>()
                     {
                     new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Play")
@@ -311,7 +311,7 @@ namespace LSystemSpace
             #region Campaign
 
             // The level switcher starts with an empty list, so it shows no entries until something
-            // adds them. Play uses PlayCampaignButton rather than PlayButton, which keeps the
+            // adds them. Play uses CampaignPlayButton rather than SkirmishPlayButton, which keeps the
             // campaign and skirmish actions separate.
             CampaignMenu = new Screen(
                 new List<UIObject>()
@@ -332,7 +332,7 @@ namespace LSystemSpace
                      new UIObject( new Vector2(0, 217.5f), new Vector2(1000, 200), UIObject.HAlign.Center, UIObject.VAlign.Center, false, UIObject.ContentType.Rectangle, "darkener",
                      new List<UIObject>()
                     {
-                        new Button( new Vector2(-186, 0), new Vector2(250, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.PlayCampaignButton, "button", "buttonmouseover", "buttonpressed", 
+                        new Button( new Vector2(-186, 0), new Vector2(250, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.CampaignPlayButton, "button", "buttonmouseover", "buttonpressed", 
                      new List<UIObject>()
                     {
                     new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Play")
@@ -375,7 +375,7 @@ namespace LSystemSpace
                      new Label(new Vector2(-525,217.5f), UIObject.HAlign.Right, UIObject.VAlign.Top, "Nickname:", Label.Style.body),
                      new Textbox( new Vector2(375,212.5f), new Vector2(300,50), UIObject.HAlign.Left, UIObject.VAlign.Top, 0, UIObject.HAlign.Center, false, true, false, 16, UIID.ID.NicknameTextbox ),
                      new Label(new Vector2(-525,283.5f), UIObject.HAlign.Right, UIObject.VAlign.Top, "Game type:", Label.Style.body),
-                     new Switcher(new Vector2(375,278.5f), new Vector2(300,50), UIObject.HAlign.Left, UIObject.VAlign.Top, UIID.ID.MatchTypeSwitcher,
+                     new Switcher(new Vector2(375,278.5f), new Vector2(300,50), UIObject.HAlign.Left, UIObject.VAlign.Top, UIID.ID.SearchTypeSwitcher,
                     new List<string>()
                     {
                         "Matchmaking",
@@ -383,7 +383,7 @@ namespace LSystemSpace
                         "LAN"
                     }, true),
                     new Label(new Vector2(-525,349.5f), UIObject.HAlign.Right, UIObject.VAlign.Top, "Level:", Label.Style.body),
-                     new Switcher(new Vector2(375,344.5f), new Vector2(300,50), UIObject.HAlign.Left, UIObject.VAlign.Top, UIID.ID.LevelSwitcher,
+                     new Switcher(new Vector2(375,344.5f), new Vector2(300,50), UIObject.HAlign.Left, UIObject.VAlign.Top, UIID.ID.MultiplayerLevelSwitcher,
                     new List<string>()
                     {
                         "Any",
@@ -394,12 +394,12 @@ namespace LSystemSpace
                      new UIObject( new Vector2(0, 241.5f), new Vector2(1000, 200), UIObject.HAlign.Center, UIObject.VAlign.Center, false, UIObject.ContentType.Rectangle, "darkener",
                      new List<UIObject>()
                     {
-                        new Button( new Vector2(-300, 0), new Vector2(250, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.FindGameButton, "button", "buttonmouseover", "buttonpressed", 
+                        new Button( new Vector2(-300, 0), new Vector2(250, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.MultiplayerSearchButton, "button", "buttonmouseover", "buttonpressed", 
                      new List<UIObject>()
                     {
                     new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Find Game")
                     }),
-                        new Button( new Vector2(0, 0), new Vector2(250, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.HostGameButton, "button", "buttonmouseover", "buttonpressed", 
+                        new Button( new Vector2(0, 0), new Vector2(250, 65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.MultiplayerHostButton, "button", "buttonmouseover", "buttonpressed", 
                         new List<UIObject>()
                     {
                     new Label( Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Host Game")
@@ -418,7 +418,7 @@ namespace LSystemSpace
 
             #region Multiplayer Status
 
-            // The Cancel button here shares CancelGameSearchButton with EnterIPScreen, so both
+            // The Cancel button here shares MultiplayerCancelButton with EnterIPScreen, so both
             // screens trigger the same handling.
             MultiplayerStatusScreen = new Screen(
                 new List<UIObject>()
@@ -433,7 +433,7 @@ namespace LSystemSpace
                     false, UIObject.ContentType.Rectangle, "darkener", 
                     new List<UIObject>()
                     {
-                    new Button(new Vector2(0,0), new Vector2(250,65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.CancelGameSearchButton, "button",
+                    new Button(new Vector2(0,0), new Vector2(250,65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.MultiplayerCancelButton, "button",
                     "buttonmouseover", "buttonpressed", 
                     new List<UIObject>()
                     {
@@ -447,8 +447,8 @@ namespace LSystemSpace
             #region Enter IP
 
             // Find Game sits on the left (-175) and Cancel on the right (+175), reversing the
-            // order used on MultiplayerMenu. The buttons reuse FindGameButton and
-            // CancelGameSearchButton, so their click handling is shared with those screens.
+            // order used on MultiplayerMenu. The buttons reuse MultiplayerSearchButton and
+            // MultiplayerCancelButton, so their click handling is shared with those screens.
             EnterIPScreen = new Screen(
                 new List<UIObject>()
                 {
@@ -463,13 +463,13 @@ namespace LSystemSpace
                     false, UIObject.ContentType.Rectangle, "darkener", 
                     new List<UIObject>()
                     {
-                        new Button(new Vector2(175,0), new Vector2(250,65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.CancelGameSearchButton, "button",
+                        new Button(new Vector2(175,0), new Vector2(250,65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.MultiplayerCancelButton, "button",
                     "buttonmouseover", "buttonpressed", 
                     new List<UIObject>()
                     {
                     new Label( new Vector2(0,0), UIObject.HAlign.Center, UIObject.VAlign.Center, "Cancel")
                     }),
-                    new Button(new Vector2(-175,0), new Vector2(250,65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.FindGameButton, "button",
+                    new Button(new Vector2(-175,0), new Vector2(250,65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.MultiplayerSearchButton, "button",
                     "buttonmouseover", "buttonpressed", 
                     new List<UIObject>()
                     {
@@ -501,13 +501,13 @@ namespace LSystemSpace
                        new Label(new Vector2(0,-100), UIObject.HAlign.Center, UIObject.VAlign.Center, "You have reached the end of the Star-Twine Demo.", Label.Style.header),
                        new Label(new Vector2(0,0), UIObject.HAlign.Center, UIObject.VAlign.Center, "To continue playing the campaign and to gain access to skirmish", Label.Style.header),
                        new Label(new Vector2(0,40), UIObject.HAlign.Center, UIObject.VAlign.Center, "and multiplayer modes please purchase the full version.", Label.Style.header),
-                       new Button(new Vector2(-200,200), new Vector2(250,65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.BuyOnlineButton,
+                       new Button(new Vector2(-200,200), new Vector2(250,65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.DemoBuyButton,
                        "button", "buttonmouseover", "buttonpressed", 
                     new List<UIObject>()
                     {
                      new Label(Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, "Buy Online", Label.Style.header)
                     }),
-                       new Button(new Vector2(200,200), new Vector2(250,65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.NagExitButton,
+                       new Button(new Vector2(200,200), new Vector2(250,65), UIObject.HAlign.Center, UIObject.VAlign.Center, UIID.ID.DemoExitButton,
                        "button", "buttonmouseover", "buttonpressed", 
                     new List<UIObject>()
                     {
