@@ -56,6 +56,20 @@ namespace LSystemSpace.Tests
             return met;
         }
 
+        /// <summary>Presses and releases a key on the game's window, then steps one frame.</summary>
+        public void Press(System.Windows.Forms.Keys key)
+        {
+            Do(() =>
+            {
+                System.Windows.Forms.Control form = System.Windows.Forms.Control.FromHandle(Game.Window.Handle);
+                System.Reflection.MethodInfo down = typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                System.Reflection.MethodInfo up = typeof(System.Windows.Forms.Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                down.Invoke(form, new object[] { new System.Windows.Forms.KeyEventArgs(key) });
+                up.Invoke(form, new object[] { new System.Windows.Forms.KeyEventArgs(key) });
+                Game.RunOneFrame();
+            });
+        }
+
         /// <summary>Clicks the centre of a drawn element of the current screen: press, then release.</summary>
         public void Click(UIObject element)
         {
@@ -74,22 +88,28 @@ namespace LSystemSpace.Tests
         /// <summary>The first button with this ID in a screen's element tree.</summary>
         public static Button Find(Screen screen, UIID.ID id)
         {
+            return Find<Button>(screen, b => b.ID == id);
+        }
+
+        /// <summary>The first element of a type that matches, in a screen's element tree.</summary>
+        public static T Find<T>(Screen screen, Func<T, bool> match) where T : UIObject
+        {
             foreach (UIObject e in screen.elements)
             {
-                Button b = Find(e, id);
-                if (b != null) return b;
+                T found = Find(e, match);
+                if (found != null) return found;
             }
             return null;
         }
 
-        static Button Find(UIObject e, UIID.ID id)
+        static T Find<T>(UIObject e, Func<T, bool> match) where T : UIObject
         {
-            if (e is Button && ((Button)e).ID == id) return (Button)e;
+            if (e is T && match((T)e)) return (T)e;
             if (e.InnerElements != null)
                 foreach (UIObject child in e.InnerElements)
                 {
-                    Button b = Find(child, id);
-                    if (b != null) return b;
+                    T found = Find(child, match);
+                    if (found != null) return found;
                 }
             return null;
         }
