@@ -122,8 +122,8 @@ namespace LSystemSpace
             // Starts with no buttons; Init fills them for the current outcome each time the screen
             // opens.
             menu = new VerticalMenu(new Vector2(0, 422.5f), new List<KeyValuePair<UIID.ID, string>>() { });
-            title = new Label(new Vector2(0, 0), HAlign.Center, VAlign.Center, "Victory!", Label.Style.big);
-            titleBackground = new UIObject(new Vector2(0, -170), new Vector2(1920, 400), HAlign.Center, VAlign.Center, false, UIObject.ContentType.Image, "brightstreak");
+            title = new Label(new Vector2(0, 0), UIObject.HAlign.Center, UIObject.VAlign.Center, "Victory!", Label.Style.big);
+            titleBackground = new UIObject(new Vector2(0, -170), new Vector2(1920, 400), UIObject.HAlign.Center, UIObject.VAlign.Center, false, UIObject.ContentType.Image, "brightstreak");
             titleBackground.InnerElements.Add(title);
 
             elements.Add(titleBackground);
@@ -163,9 +163,9 @@ namespace LSystemSpace
             {
                 UsefulTip.instance.hidden = true;
                 ChatArea.Instance.hidden = false;
-                // Only a host with matchmaking enabled can host again; everyone else is offered a
-                // new search.
-                if (Settings.Instance.MULTIPLAYER_SEARCH_TYPE != Settings.MultiplayerSearchType.None && NetworkManager.Instance.isHost)
+                // Only a LAN or direct-IP host can host again; everyone else is offered a new
+                // search.
+                if (Settings.Instance.MULTIPLAYER_SEARCH_TYPE != Settings.MultiplayerSearchType.Internet && NetworkManager.Instance.isHost)
                 {
                     menu.SetButtons(
                         new List<KeyValuePair<UIID.ID, string>>() 

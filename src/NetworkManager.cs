@@ -114,6 +114,7 @@ namespace LSystemSpace
             lastPings[2] = DEFAULT_TURN_TIME;
             peerFinishedTurn = 0;
             NATStarted = false;
+            knowsIfHost = true;
         }
 
         public void Update(float deltaT)
@@ -735,7 +736,7 @@ namespace LSystemSpace
                         try
                         {
                             IPEndPoint masterServer = new IPEndPoint(
-                            NetUtility.Resolve("matchmaking.example")
+                            NetUtility.Resolve(Settings.Instance.MATCHMAKER_ADDRESS)
                             , 45295);
                             peer.SendUnconnectedMessage(toMatchmaker, masterServer);
                         }
@@ -854,7 +855,7 @@ namespace LSystemSpace
                     msg.Write(new IPEndPoint(
                         NetUtility.GetMyAddress(out myText), peer.Port));
                     IPEndPoint masterServer = new IPEndPoint(
-                        NetUtility.Resolve("matchmaking.example")
+                        NetUtility.Resolve(Settings.Instance.MATCHMAKER_ADDRESS)
                         , 45295);
                     peer.SendUnconnectedMessage(msg, masterServer);
                 }

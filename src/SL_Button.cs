@@ -345,7 +345,7 @@ namespace LSystemSpace
 						NetworkManager.Instance.isHost = true;
 						// For a custom level, the search starts later from the level browser's
 						// play button.
-						if(Settings.Instance.MULTIPLAYER_LEVEL != NetCommon.MultiplayerLevel.CUSTOM)
+						if(Settings.Instance.MULTIPLAYER_LEVEL != NetCommon.MultiplayerLevel.SelectLevel)
 						{
 							ScreenManager.Instance.SetScreen(ScreenManager.Instance.MultiplayerStatusScreen);
 	                        NetworkManager.Instance.FindGame();
@@ -373,7 +373,7 @@ namespace LSystemSpace
 	                    }
 	                    else
 	                    {
-							if(Settings.Instance.MULTIPLAYER_LEVEL != NetCommon.MultiplayerLevel.CUSTOM)
+							if(Settings.Instance.MULTIPLAYER_LEVEL != NetCommon.MultiplayerLevel.SelectLevel)
 							{
 								ScreenManager.Instance.SetScreen(ScreenManager.Instance.MultiplayerStatusScreen);
 	                            NetworkManager.Instance.FindGame();
@@ -391,7 +391,7 @@ namespace LSystemSpace
 					break;
 				
 				case UIID.ID.HostNewGameButton:
-					if(Settings.Instance.MULTIPLAYER_LEVEL != NetCommon.MultiplayerLevel.CUSTOM)
+					if(Settings.Instance.MULTIPLAYER_LEVEL != NetCommon.MultiplayerLevel.SelectLevel)
 					{
 						ScreenManager.Instance.SetScreen(ScreenManager.Instance.MultiplayerStatusScreen);
                         NetworkManager.Instance.FindGame();
@@ -405,7 +405,7 @@ namespace LSystemSpace
 					break;
 					
 				case UIID.ID.FindNewGameButton:
-					if(Settings.Instance.MULTIPLAYER_LEVEL != NetCommon.MultiplayerLevel.CUSTOM)
+					if(Settings.Instance.MULTIPLAYER_LEVEL != NetCommon.MultiplayerLevel.SelectLevel)
 					{
 						ScreenManager.Instance.SetScreen(ScreenManager.Instance.MultiplayerStatusScreen);
                         NetworkManager.Instance.FindGame();

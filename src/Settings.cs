@@ -63,6 +63,7 @@ namespace LSystemSpace
         public NetCommon.MultiplayerLevel MULTIPLAYER_LEVEL;
         public string MULTIPLAYER_NICKNAME = "";
         public string HOST_ADDRESS = "";
+        public string MATCHMAKER_ADDRESS = "matchmaking.example"; // host name of the matchmaking server
 
 
         [XmlIgnore]//No need to save this

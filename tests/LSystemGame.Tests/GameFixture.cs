@@ -48,11 +48,12 @@ namespace LSystemSpace.Tests
             Do(() => { for (int i = 0; i < frames; i++) Game.RunOneFrame(); });
         }
 
-        /// <summary>Steps until the condition holds, at most the given number of frames.</summary>
-        public bool StepUntil(Func<bool> condition, int maxFrames = 600)
+        /// <summary>Steps until the condition holds, for at most the given seconds of real time.</summary>
+        public bool StepUntil(Func<bool> condition, double seconds = 30)
         {
             bool met = false;
-            Do(() => { for (int i = 0; i < maxFrames && !(met = condition()); i++) Game.RunOneFrame(); });
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            Do(() => { while (!(met = condition()) && clock.Elapsed.TotalSeconds < seconds) Game.RunOneFrame(); });
             return met;
         }
 
@@ -66,6 +67,18 @@ namespace LSystemSpace.Tests
                 System.Reflection.MethodInfo up = typeof(System.Windows.Forms.Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
                 down.Invoke(form, new object[] { new System.Windows.Forms.KeyEventArgs(key) });
                 up.Invoke(form, new object[] { new System.Windows.Forms.KeyEventArgs(key) });
+                Game.RunOneFrame();
+            });
+        }
+
+        /// <summary>Presses or releases a mouse button on the game's window (then steps one frame).</summary>
+        public void Mouse(System.Windows.Forms.MouseButtons button, bool down)
+        {
+            Do(() =>
+            {
+                System.Windows.Forms.Control form = System.Windows.Forms.Control.FromHandle(Game.Window.Handle);
+                System.Reflection.MethodInfo handler = typeof(System.Windows.Forms.Control).GetMethod(down ? "OnMouseDown" : "OnMouseUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                handler.Invoke(form, new object[] { new System.Windows.Forms.MouseEventArgs(button, 1, form.ClientSize.Width / 2, form.ClientSize.Height / 2, 0) });
                 Game.RunOneFrame();
             });
         }

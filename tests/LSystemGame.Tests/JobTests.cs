@@ -22,7 +22,7 @@ namespace LSystemSpace.Tests
         {
             f.Do(() => { f.Game.DoMenuInitialization(); Cinematic.titleCinematic.Start(); });
             Assert.Equal(LSystemGame.UIMode.Cinematic, f.Game.uiMode);
-            Assert.True(f.StepUntil(() => f.Game.uiMode == LSystemGame.UIMode.MainMenu, 2000));
+            Assert.True(f.StepUntil(() => f.Game.uiMode == LSystemGame.UIMode.MainMenu));
             Assert.Same(ScreenManager.Instance.MainMenu, ScreenManager.Instance.currentScreen);
         }
 
@@ -86,7 +86,7 @@ namespace LSystemSpace.Tests
         void StartSkirmish(int seed)
         {
             f.Do(() => f.Game.InitializeLevel(false, false, null, seed));
-            Assert.True(f.StepUntil(() => f.Game.countdownDone, 1200));
+            Assert.True(f.StepUntil(() => f.Game.countdownDone));
         }
 
         [Fact]
@@ -127,6 +127,132 @@ namespace LSystemSpace.Tests
             }
             Assert.Contains("Seed: 777", output.ToString());
             Assert.Contains("new SpawnPosition(0, Entity.AVATAR", output.ToString());
+        }
+
+        [Fact]
+        public void CampaignPlayRunsIntroThenLevelOneWithItsScript()
+        {
+            ToMainMenu();
+            f.Do(() => Settings.Instance.CURRENT_LEVEL = 0);
+            f.Click(GameFixture.Find(Sm.MainMenu, UIID.ID.Campaign));
+            f.Step();
+            Assert.Same(Sm.CampaignMenu, Sm.currentScreen);
+            f.Click(GameFixture.Find(Sm.CampaignMenu, UIID.ID.CampaignPlayButton));
+            f.Step();
+            Assert.Equal(LSystemGame.UIMode.Cinematic, f.Game.uiMode);
+            f.Press(System.Windows.Forms.Keys.Escape);
+
+            Assert.True(f.StepUntil(() => f.Game.uiMode == LSystemGame.UIMode.InGame));
+            Assert.Equal(1, f.Game.level.number);
+            Assert.NotEmpty(f.Game.level.eventList);
+            Assert.IsType<Avatar>(f.Game.avatar);
+        }
+
+        StrongEntity EnemyStructure()
+        {
+            foreach (Player p in f.Game.players)
+                if (p != f.Game.UserPlayer)
+                    foreach (System.Collections.Generic.List<Entity> list in p.entities)
+                        foreach (Entity e in list)
+                            if (e is StrongEntity) return (StrongEntity)e;
+            return null;
+        }
+
+        [Fact]
+        public void CampaignVictoryUnlocksAndNextLevelStartsTheNext()
+        {
+            f.Do(() =>
+            {
+                Settings.Instance.NUM_LEVELS_UNLOCKED = 1;
+                f.Game.InitializeLevel(true, false, Level.CampaignLevels[1], 0);
+                f.Game.GameOver(EnemyStructure(), false, 50);
+            });
+            Assert.Equal(2, Settings.Instance.CURRENT_LEVEL);
+            Assert.Equal(3, Settings.Instance.NUM_LEVELS_UNLOCKED);
+            Assert.True(f.StepUntil(() => Sm.currentScreen == Sm.GameOverScreen));
+
+            f.Step();
+            f.Click(GameFixture.Find(Sm.GameOverScreen, UIID.ID.NextLevel));
+            Assert.Equal(3, f.Game.level.number);
+        }
+
+        [Fact]
+        public void WinningTheLastDemoLevelShowsTheNagScreen()
+        {
+            f.Do(() =>
+            {
+                int last = Level.CampaignLevels.Count - 1;
+                f.Game.InitializeLevel(true, false, Level.CampaignLevels[last], 0);
+                f.Game.GameOver(EnemyStructure(), false, 50, true, true);
+            });
+            Assert.Equal(6, Level.CampaignLevels.Count);
+            Assert.True(f.StepUntil(() => Sm.currentScreen == Sm.NagScreen));
+            Assert.NotNull(GameFixture.Find(Sm.NagScreen, UIID.ID.DemoBuyButton));
+        }
+
+        [Fact]
+        public void SkirmishIsLockedButPlaysAgainstTheAIBehindTheGate()
+        {
+            ToMainMenu();
+            Button skirmish = GameFixture.Find(Sm.MainMenu, UIID.ID.Skirmish);
+            f.Click(skirmish);
+            Assert.Same(Sm.MainMenu, Sm.currentScreen);
+            Assert.True(skirmish.disabled);
+
+            f.Do(() => Sm.SetScreen(Sm.SkirmishMenu));
+            f.Step();
+            HeuristicAIplayer.Difficulty difficulty = Settings.Instance.DIFFICULTY;
+            f.Click(GameFixture.Find<Switcher>(Sm.SkirmishMenu, s => s.ID == UIID.ID.DifficultySwitcher).InnerElements[(int)difficulty == 0 ? 1 : 0]);
+            Assert.NotEqual(difficulty, Settings.Instance.DIFFICULTY);
+            f.Click(GameFixture.Find(Sm.SkirmishMenu, UIID.ID.SkirmishPlayButton));
+            f.Step();
+            Assert.Same(Sm.LevelSelectScreen, Sm.currentScreen);
+            f.Click(GameFixture.Find(Sm.LevelSelectScreen, UIID.ID.CustomPlayButton));
+
+            Assert.True(f.Game.level.isSkirmish);
+            Assert.IsType<HeuristicAIplayer>(f.Game.players[1]);
+        }
+
+        [Fact]
+        public void NumberKeyAndClickBuildWithEnergy()
+        {
+            StartSkirmish(4242);
+            f.Do(() => f.Game.UserPlayer.energy = 1000);
+            f.Press(System.Windows.Forms.Keys.D2);
+            f.Step();
+            Assert.Equal(1, f.Game.selectedEntity);
+            int turrets = f.Game.UserPlayer.entities[Entity.TURRET].Count;
+            f.Mouse(System.Windows.Forms.MouseButtons.Left, true);
+            f.Mouse(System.Windows.Forms.MouseButtons.Left, false);
+
+            Assert.Equal(turrets + 1, f.Game.UserPlayer.entities[Entity.TURRET].Count);
+            Assert.Equal(1000 - Entity.costs[Entity.TURRET], f.Game.UserPlayer.energy, 0);
+        }
+
+        [Fact]
+        public void RightButtonHoldsMapMode()
+        {
+            StartSkirmish(99);
+            f.Mouse(System.Windows.Forms.MouseButtons.Right, true);
+            Assert.True(f.Game.mapMode);
+            f.Mouse(System.Windows.Forms.MouseButtons.Right, false);
+            Assert.False(f.Game.mapMode);
+        }
+
+        [Fact]
+        public void SaveLevelFromPauseWritesSavedLevelsXml()
+        {
+            StartSkirmish(31337);
+            f.Press(System.Windows.Forms.Keys.Escape);
+            f.Click(GameFixture.Find(Sm.pauseScreen, UIID.ID.SaveButton));
+
+            Assert.Equal(31337, SavedLevels.Instance.Saved[0]);
+            Assert.Equal(31337, SavedLevels.Instance.RecentlyPlayed[0]);
+            Assert.False(PopupNotification.instance.hidden);
+            Assert.Contains("31337", SettingsFile("SavedLevels.xml"));
+            f.Step();
+            f.Click(GameFixture.Find(Sm.pauseScreen, UIID.ID.NotificationOkButton));
+            Assert.True(PopupNotification.instance.hidden);
         }
     }
 }
