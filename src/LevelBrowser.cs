@@ -66,10 +66,10 @@ namespace LSystemSpace
                     new Button(new Vector2(-450, -30), new Vector2(250,65), HAlign.Center, VAlign.Bottom, UIID.ID.CustomPlayButton, 
                         "button", "buttonmouseover", "buttonpressed",
                         new List<UIObject>() {new Label(Vector2.Zero, HAlign.Center, VAlign.Center, "Play")}),
-                    new Button(new Vector2(-67, -30), new Vector2(250,65), HAlign.Center, VAlign.Bottom, UIID.ID.SaveButton, 
+                    new Button(new Vector2(-67, -30), new Vector2(250,65), HAlign.Center, VAlign.Bottom, UIID.ID.CustomSaveButton, 
                         "button", "buttonmouseover", "buttonpressed",
                         new List<UIObject>() {new Label(Vector2.Zero, HAlign.Center, VAlign.Center, "Save")}),
-                    new Button(new Vector2(316, -30), new Vector2(250,65), HAlign.Center, VAlign.Bottom, UIID.ID.BackButton, 
+                    new Button(new Vector2(316, -30), new Vector2(250,65), HAlign.Center, VAlign.Bottom, UIID.ID.CustomBackButton, 
                         "button", "buttonmouseover", "buttonpressed",
                         new List<UIObject>() {new Label(Vector2.Zero, HAlign.Center, VAlign.Center, "Back")})
                 }

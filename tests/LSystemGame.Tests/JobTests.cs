@@ -254,5 +254,40 @@ namespace LSystemSpace.Tests
             f.Click(GameFixture.Find(Sm.pauseScreen, UIID.ID.NotificationOkButton));
             Assert.True(PopupNotification.instance.hidden);
         }
+
+        [Fact]
+        public void LevelBrowserPicksSavesAndPlaysASeed()
+        {
+            ToMainMenu();
+            f.Do(() => Sm.SetScreen(Sm.SkirmishMenu));
+            f.Step();
+            f.Click(GameFixture.Find(Sm.SkirmishMenu, UIID.ID.SkirmishPlayButton));
+            f.Step(2);
+            LevelThumbnail second = GameFixture.Find<LevelThumbnail>(Sm.LevelSelectScreen, t => t.seed != LevelBrowser.Instance.selectedSeed && !t.hidden);
+            f.Click(second);
+            Assert.Equal(second.seed, LevelBrowser.Instance.selectedSeed);
+
+            f.Click(GameFixture.Find(Sm.LevelSelectScreen, UIID.ID.CustomSaveButton));
+            Assert.Equal(second.seed, SavedLevels.Instance.Saved[0]);
+            f.Do(() => PopupNotification.instance.HideNotification());
+            f.Click(GameFixture.Find<LevelBrowserTab>(Sm.LevelSelectScreen, t => t.mode == LevelBrowser.Mode.Favorites));
+            f.Step();
+            Assert.NotNull(GameFixture.Find<LevelThumbnail>(Sm.LevelSelectScreen, t => t.seed == second.seed && !t.hidden));
+
+            f.Click(GameFixture.Find(Sm.LevelSelectScreen, UIID.ID.CustomPlayButton));
+            Assert.Equal(second.seed, f.Game.level.seed);
+            Assert.Equal(second.seed, SavedLevels.Instance.RecentlyPlayed[0]);
+        }
+
+        [Fact]
+        public void AIPlayerBuildsDuringASkirmish()
+        {
+            StartSkirmish(2468);
+            Player ai = f.Game.players[1];
+            System.Func<int> structures = () => { int n = 0; for (int i = 0; i < 5; i++) n += ai.entities[i].Count; return n; };
+            int before = structures();
+            f.Do(() => ai.energy = 2000);
+            Assert.True(f.StepUntil(() => structures() > before));
+        }
     }
 }
