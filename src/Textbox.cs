@@ -130,9 +130,10 @@ namespace LSystemSpace
                 regularImageID = SELECTED_TEX;
                 clickImageID = SELECTED_TEX;
             }
-            // Only keys that went down this frame count. The key that opened the chat box is
-            // still new on the frame after, so the chat box skips that frame.
-            if (hasFocus && !(ID == UIID.ID.ChatTextbox && ChatArea.Instance.justActivated))
+            // Only keys that went down this frame count. The chat box takes keys only while
+            // chatting, and the key that opened it is still new on the frame after, so it skips
+            // that frame.
+            if (hasFocus && !(ID == UIID.ID.ChatTextbox && (ChatArea.Instance.justActivated || !LSystemGame.instance.chatting)))
             {
                 KeyboardState keyboardState = LSystemGame.instance.keyboardState;
                 bool shift = keyboardState.IsKeyDown(Keys.LeftShift) || keyboardState.IsKeyDown(Keys.RightShift);

@@ -39,7 +39,25 @@ namespace LSystemSpace.Tests
         public bool Won => LSystemGame.instance.gameOver && LSystemGame.instance.victory;
         public string Chat => string.Join("\n", ChatArea.Instance.logArea.InnerElements.Select(e => e.InnerElements[0].param));
         public void Build() => LSystemGame.instance.UserPlayer.buildEntity(Entity.ENERGY_NODE, LSystemGame.instance.avatar.Position);
-        public void Say(string line) => NetworkManager.Instance.SendChatMessage(line);
+
+        /// <summary>Types a line as a player does: the chat key opens the box, Enter sends it.</summary>
+        public void Say(string line)
+        {
+            Type(Settings.Instance.CHAT_KEY);
+            foreach (char c in line)
+                Type(c == ' ' ? Microsoft.Xna.Framework.Input.Keys.Space : (Microsoft.Xna.Framework.Input.Keys)char.ToUpper(c));
+            Type(Microsoft.Xna.Framework.Input.Keys.Enter);
+        }
+
+        static void Type(Microsoft.Xna.Framework.Input.Keys key)
+        {
+            System.Windows.Forms.Control form = System.Windows.Forms.Control.FromHandle(LSystemGame.instance.Window.Handle);
+            System.Windows.Forms.KeyEventArgs args = new System.Windows.Forms.KeyEventArgs((System.Windows.Forms.Keys)(int)key);
+            foreach (string handler in new[] { "OnKeyDown", "OnKeyUp" })
+                typeof(System.Windows.Forms.Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { args });
+            LSystemGame.instance.RunOneFrame();
+            LSystemGame.instance.RunOneFrame();
+        }
 
         public void Leave()
         {
