@@ -31,6 +31,7 @@ namespace LSystemSpace
 
         public bool doingAlertAnimation = false;
         private float alertTime;
+        private float blinkTime;
 
         /// <summary>
         /// The nearest point on the tree, updated every frame; the crosshair picks its target
@@ -133,14 +134,16 @@ namespace LSystemSpace
             }
             warningAlpha = Utility.interpolateF(warningAlpha, inSentinelRange ? 1 : 0, ACCELERATION, deltaT);
 
-            // The blink effect takes its alpha from its own vertex: it flashes during the alert.
+            // The blink effect takes its alpha from its own vertex: the ship blinks all the time,
+            // and the alert quad shows the same blink while the alert lasts.
             if (doingAlertAnimation)
             {
                 alertTime += deltaT;
                 if (alertTime >= ALERT_TIME)
                     doingAlertAnimation = false;
             }
-            blinkEffect.vertex.Color.A = doingAlertAnimation ? (byte)(255 * Math.Abs(Math.Sin(alertTime * ALERT_BLINKS_PER_SECOND * Math.PI))) : (byte)0;
+            blinkTime += deltaT;
+            blinkEffect.vertex.Color.A = (byte)(255 * Math.Abs(Math.Sin(blinkTime * ALERT_BLINKS_PER_SECOND * Math.PI)));
         }
 
         public override void checkIfShouldEmitSound()

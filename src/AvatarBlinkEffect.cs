@@ -77,7 +77,7 @@ namespace LSystemSpace
             {
                 vertices[i].Position = LSystemGame.instance.avatar.Position;
                 // Both quads follow the avatar's position. The blink alpha is taken from the base
-                // entity's vertex, which base.Update presumably animates.
+                // entity's vertex, which the avatar animates.
                 vertices[i].Color.A = vertex.Color.A;
                 alertVertices[i].Position = vertices[i].Position;
 

@@ -59,10 +59,5 @@ namespace LSystemSpace
         {
             return GenRand() * (1.0 / 4294967296.0);
         }
-
-        public override double NextDouble()
-        {
-            return Sample();
-        }
     }
 }

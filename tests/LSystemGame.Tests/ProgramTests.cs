@@ -34,27 +34,34 @@ namespace LSystemSpace.Tests
                     .Invoke(null, new object[] { new string[0] });
             }
 
-            /// <summary>Waits for the main menu, then clicks its Exit button.</summary>
+            /// <summary>Once the main menu shows (after the title cinematic), clicks its Exit button.</summary>
             public void RunAndClickExit()
             {
+                bool done = false;
                 Thread watcher = new Thread(() =>
                 {
-                    while (LSystemGame.instance == null || ScreenManager.Instance == null || ScreenManager.Instance.currentScreen != ScreenManager.Instance.MainMenu)
-                        Thread.Sleep(50);
-                    Thread.Sleep(500);
-                    Control.FromHandle(LSystemGame.instance.Window.Handle).BeginInvoke(new Action(() =>
+                    while (!done)
                     {
-                        Button exit = GameFixture.Find(ScreenManager.Instance.MainMenu, UIID.ID.Exit);
-                        Vector2 c = exit.topLeft + exit.scaledSize / 2;
-                        MouseState up = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
-                        MouseState down = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
-                        ScreenManager.Instance.currentScreen.TestMouse(down, up);
-                        ScreenManager.Instance.currentScreen.TestMouse(up, down);
-                    }));
+                        Thread.Sleep(500);
+                        if (LSystemGame.instance == null || ScreenManager.Instance == null || ScreenManager.Instance.currentScreen != ScreenManager.Instance.MainMenu)
+                            continue;
+                        Control.FromHandle(LSystemGame.instance.Window.Handle).BeginInvoke(new Action(() =>
+                        {
+                            Button exit = GameFixture.Find(ScreenManager.Instance.currentScreen, UIID.ID.Exit);
+                            if (exit == null)
+                                return;
+                            Vector2 c = exit.topLeft + exit.scaledSize / 2;
+                            MouseState up = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+                            MouseState down = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+                            ScreenManager.Instance.currentScreen.TestMouse(down, up);
+                            ScreenManager.Instance.currentScreen.TestMouse(up, down);
+                        }));
+                    }
                 });
                 watcher.IsBackground = true;
                 watcher.Start();
                 Main();
+                done = true;
             }
 
             /// <summary>Runs the program where it cannot start, reads the crash dialog and closes it.</summary>
