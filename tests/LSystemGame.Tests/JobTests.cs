@@ -289,5 +289,39 @@ namespace LSystemSpace.Tests
             f.Do(() => ai.energy = 2000);
             Assert.True(f.StepUntil(() => structures() > before));
         }
+
+        [Fact]
+        public void MultiplayerSetupTakesNicknameGameTypeAndLevelMode()
+        {
+            ToMainMenu();
+            Assert.True(GameFixture.Find(Sm.MainMenu, UIID.ID.Multiplayer).disabled);
+            f.Do(() =>
+            {
+                f.Game.multiplayerMode = true; // what the demo-disabled Multiplayer button does
+                Settings.Instance.MULTIPLAYER_NICKNAME = "You";
+                Settings.Instance.MULTIPLAYER_LEVEL = NetCommon.MultiplayerLevel.NoLevel;
+                Settings.Instance.MULTIPLAYER_SEARCH_TYPE = Settings.MultiplayerSearchType.LAN;
+                Sm.SetScreen(Sm.MultiplayerMenu);
+            });
+            f.Step(2);
+            f.Click(GameFixture.Find(Sm.MultiplayerMenu, UIID.ID.MultiplayerHostButton));
+            Assert.False(PopupNotification.instance.hidden);
+            Assert.Same(Sm.MultiplayerMenu, Sm.currentScreen);
+            f.Do(() => PopupNotification.instance.HideNotification());
+
+            f.Click(GameFixture.Find(Sm.MultiplayerMenu, UIID.ID.NicknameTextbox));
+            foreach (System.Windows.Forms.Keys k in new[] { System.Windows.Forms.Keys.Back, System.Windows.Forms.Keys.Back, System.Windows.Forms.Keys.Back, System.Windows.Forms.Keys.A, System.Windows.Forms.Keys.N, System.Windows.Forms.Keys.N })
+            {
+                f.Press(k);
+                f.Step();
+            }
+            Assert.Equal("ann", Settings.Instance.MULTIPLAYER_NICKNAME);
+
+            f.Click(GameFixture.Find<Switcher>(Sm.MultiplayerMenu, s => s.ID == UIID.ID.SearchTypeSwitcher).InnerElements[0]);
+            Assert.Equal(Settings.MultiplayerSearchType.Private, Settings.Instance.MULTIPLAYER_SEARCH_TYPE);
+            f.Click(GameFixture.Find<Switcher>(Sm.MultiplayerMenu, s => s.ID == UIID.ID.MultiplayerLevelSwitcher).InnerElements[1]);
+            Assert.Equal(NetCommon.MultiplayerLevel.Random, Settings.Instance.MULTIPLAYER_LEVEL);
+            f.Do(() => f.Game.multiplayerMode = false);
+        }
     }
 }

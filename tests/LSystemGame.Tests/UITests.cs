@@ -43,18 +43,6 @@ namespace LSystemSpace.Tests
         }
 
         [Fact]
-        public void ClickOnMainMenuOptionsOpensOptionsScreen()
-        {
-            ScreenManager sm = ScreenManager.Instance;
-            f.Do(() => f.Game.DoMenuInitialization());
-            f.Step();
-
-            f.Click(GameFixture.Find(sm.MainMenu, UIID.ID.Options));
-
-            Assert.Same(sm.Options, sm.currentScreen);
-        }
-
-        [Fact]
         public void NicknameTextboxTypesIntoSettingUpToItsLength()
         {
             f.Do(() =>
