@@ -321,64 +321,43 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public class EffectTechniqueCollection
+    /// <summary>Techniques or passes, made on demand by name or by index, so none is ever null.</summary>
+    public class EffectItemCollection<T> where T : new()
     {
-        readonly List<EffectTechnique> list = new List<EffectTechnique>();
-        readonly Dictionary<string, EffectTechnique> byName = new Dictionary<string, EffectTechnique>();
+        readonly List<T> list = new List<T>();
+        readonly Dictionary<string, T> byName = new Dictionary<string, T>();
 
-        public EffectTechnique this[string name]
+        public T this[string name]
         {
             get
             {
-                if (!byName.TryGetValue(name, out EffectTechnique t))
+                if (!byName.TryGetValue(name, out T item))
                 {
-                    byName[name] = t = new EffectTechnique();
+                    byName[name] = item = new T();
                 }
-                return t;
+                return item;
             }
         }
 
-        public EffectTechnique this[int i]
+        public T this[int i]
         {
             get
             {
                 while (list.Count <= i)
                 {
-                    list.Add(new EffectTechnique());
+                    list.Add(new T());
                 }
                 return list[i];
             }
         }
     }
 
-    public class EffectPassCollection
+    public class EffectTechniqueCollection : EffectItemCollection<EffectTechnique>
     {
-        readonly List<EffectPass> list = new List<EffectPass>();
-        readonly Dictionary<string, EffectPass> byName = new Dictionary<string, EffectPass>();
+    }
 
-        public EffectPass this[string name]
-        {
-            get
-            {
-                if (!byName.TryGetValue(name, out EffectPass p))
-                {
-                    byName[name] = p = new EffectPass();
-                }
-                return p;
-            }
-        }
-
-        public EffectPass this[int i]
-        {
-            get
-            {
-                while (list.Count <= i)
-                {
-                    list.Add(new EffectPass());
-                }
-                return list[i];
-            }
-        }
+    public class EffectPassCollection : EffectItemCollection<EffectPass>
+    {
     }
 
     public class EffectTechnique
