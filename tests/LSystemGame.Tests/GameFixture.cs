@@ -57,28 +57,31 @@ namespace LSystemSpace.Tests
             return met;
         }
 
+        /// <summary>Raises a window event on the running game's form (as the window system would), in this domain.</summary>
+        public static void Raise(string handler, EventArgs args)
+        {
+            System.Windows.Forms.Control form = System.Windows.Forms.Control.FromHandle(LSystemGame.instance.Window.Handle);
+            typeof(System.Windows.Forms.Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { args });
+        }
+
         /// <summary>Presses and releases a key on the game's window, then steps one frame.</summary>
         public void Press(System.Windows.Forms.Keys key)
         {
             Do(() =>
             {
-                System.Windows.Forms.Control form = System.Windows.Forms.Control.FromHandle(Game.Window.Handle);
-                System.Reflection.MethodInfo down = typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                System.Reflection.MethodInfo up = typeof(System.Windows.Forms.Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                down.Invoke(form, new object[] { new System.Windows.Forms.KeyEventArgs(key) });
-                up.Invoke(form, new object[] { new System.Windows.Forms.KeyEventArgs(key) });
+                Raise("OnKeyDown", new System.Windows.Forms.KeyEventArgs(key));
+                Raise("OnKeyUp", new System.Windows.Forms.KeyEventArgs(key));
                 Game.RunOneFrame();
             });
         }
 
-        /// <summary>Presses or releases a mouse button on the game's window (then steps one frame).</summary>
+        /// <summary>Presses or releases a mouse button at the window's centre (then steps one frame).</summary>
         public void Mouse(System.Windows.Forms.MouseButtons button, bool down)
         {
             Do(() =>
             {
-                System.Windows.Forms.Control form = System.Windows.Forms.Control.FromHandle(Game.Window.Handle);
-                System.Reflection.MethodInfo handler = typeof(System.Windows.Forms.Control).GetMethod(down ? "OnMouseDown" : "OnMouseUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                handler.Invoke(form, new object[] { new System.Windows.Forms.MouseEventArgs(button, 1, form.ClientSize.Width / 2, form.ClientSize.Height / 2, 0) });
+                System.Drawing.Size size = System.Windows.Forms.Control.FromHandle(Game.Window.Handle).ClientSize;
+                Raise(down ? "OnMouseDown" : "OnMouseUp", new System.Windows.Forms.MouseEventArgs(button, 1, size.Width / 2, size.Height / 2, 0));
                 Game.RunOneFrame();
             });
         }
@@ -86,16 +89,19 @@ namespace LSystemSpace.Tests
         /// <summary>Clicks the centre of a drawn element of the current screen: press, then release.</summary>
         public void Click(UIObject element)
         {
-            Do(() =>
-            {
-                Vector2 c = element.topLeft + element.scaledSize / 2;
-                MouseState up = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
-                MouseState down = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
-                Screen screen = ScreenManager.Instance.currentScreen;
-                screen.TestMouse(up, up);
-                screen.TestMouse(down, up);
-                screen.TestMouse(up, down);
-            });
+            Do(() => ClickOn(element));
+        }
+
+        /// <summary>Clicks an element of the current screen, in this domain, on the game's thread.</summary>
+        public static void ClickOn(UIObject element)
+        {
+            Vector2 c = element.topLeft + element.scaledSize / 2;
+            MouseState up = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+            MouseState down = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+            Screen screen = ScreenManager.Instance.currentScreen;
+            screen.TestMouse(up, up);
+            screen.TestMouse(down, up);
+            screen.TestMouse(up, down);
         }
 
         /// <summary>The first button with this ID in a screen's element tree.</summary>

@@ -51,10 +51,9 @@ namespace LSystemSpace.Tests
 
         static void Type(Microsoft.Xna.Framework.Input.Keys key)
         {
-            System.Windows.Forms.Control form = System.Windows.Forms.Control.FromHandle(LSystemGame.instance.Window.Handle);
             System.Windows.Forms.KeyEventArgs args = new System.Windows.Forms.KeyEventArgs((System.Windows.Forms.Keys)(int)key);
-            foreach (string handler in new[] { "OnKeyDown", "OnKeyUp" })
-                typeof(System.Windows.Forms.Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { args });
+            GameFixture.Raise("OnKeyDown", args);
+            GameFixture.Raise("OnKeyUp", args);
             LSystemGame.instance.RunOneFrame();
             LSystemGame.instance.RunOneFrame();
         }

@@ -3,9 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input;
-using ButtonState = Microsoft.Xna.Framework.Input.ButtonState;
 using Xunit;
 
 namespace LSystemSpace.Tests
@@ -48,13 +45,8 @@ namespace LSystemSpace.Tests
                         Control.FromHandle(LSystemGame.instance.Window.Handle).BeginInvoke(new Action(() =>
                         {
                             Button exit = GameFixture.Find(ScreenManager.Instance.currentScreen, UIID.ID.Exit);
-                            if (exit == null)
-                                return;
-                            Vector2 c = exit.topLeft + exit.scaledSize / 2;
-                            MouseState up = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
-                            MouseState down = new MouseState((int)c.X, (int)c.Y, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
-                            ScreenManager.Instance.currentScreen.TestMouse(down, up);
-                            ScreenManager.Instance.currentScreen.TestMouse(up, down);
+                            if (exit != null)
+                                GameFixture.ClickOn(exit);
                         }));
                     }
                 });
