@@ -148,7 +148,7 @@ namespace LSystemSpace
 
             // whichFraction is generally inverted compared to it's counterpart fraction
             float fraction = getCurve(curve, bigFraction, deltaT);
-            float timeFraction = getCurve(timeCurve, bigFraction, deltaT);
+            float timeFraction = timeCurve == curve ? fraction : getCurve(timeCurve, bigFraction, deltaT);
 
 			// just set these every frame
 		    timeMultiplier = endTimeMultiplier * timeFraction + startTimeMultiplier * (1f - timeFraction);

@@ -258,6 +258,7 @@ namespace LSystemSpace
                             if (!nearderDefender) 
                             {
                                 targets.Add(e as StrongEntity);
+                                (e as StrongEntity).numTimesTargetedByDefenders++;
                             }
                         }
                     }

@@ -36,7 +36,7 @@ namespace LSystemSpace
         }
 
         /// <summary>
-        /// remaining = true completes when exactly num entities are left. remaining = false
+        /// remaining = true completes when at most num entities are left. remaining = false
         /// completes once num of them have been destroyed since Init.
         /// </summary>
         public KillObjective(int whichEntity, int num, bool remaining, bool givesVictory)
@@ -79,9 +79,8 @@ namespace LSystemSpace
                         numKilled += (lastCount - currentCount);
                     }
 
-                    // In remaining mode the count must equal num on some frame. A count that jumps
-                    // past num in one step does not complete the objective.
-                    if ((remaining && currentCount == num) || (!remaining && numKilled >= num))
+                    // In remaining mode the count may jump past num in one step.
+                    if ((remaining && currentCount <= num) || (!remaining && numKilled >= num))
                     {
                         Complete();
                     }

@@ -34,7 +34,7 @@ namespace LSystemSpace
 
         private List<LSystemNode> children = new List<LSystemNode>();
 
-        private short vbufferIndex;
+        private ushort vbufferIndex;
         private short lineVBufferIndex;
 
         /// <summary>
@@ -123,12 +123,12 @@ namespace LSystemSpace
         {
             return parent;
         }
-        public short getVBufferIndex()
+        public ushort getVBufferIndex()
         {
             return vbufferIndex;
         }
 
-        public void setVBufferIndex(short vbufferindex)
+        public void setVBufferIndex(ushort vbufferindex)
         {
             this.vbufferIndex = vbufferindex;
         }

@@ -108,7 +108,7 @@ namespace LSystemSpace
             // Adds weights until they cover the random draw. For example, with 0.25 and 0.75, a
             // draw of 0.6 stops at index 1. The bound stops a rounding shortfall from going past
             // the last set.
-            while (random > total && index < ruleSets.Count-1)
+            while (random >= total && index < ruleSets.Count-1)
             {
                 index++;
                 enumerator.MoveNext();

@@ -202,7 +202,7 @@ namespace LSystemSpace
                 {
                     // Stores 2k so generateIndices and UpdateEffectColor can use the index and
                     // index+1 as the node's pair.
-                    node.setVBufferIndex((short)(vertexBufferIndex++ * 2));
+                    node.setVBufferIndex((ushort)(vertexBufferIndex++ * 2));
                     generateVertices(node);
                     if (node.getParent() != null) generateIndices(node, indexList);
                     List<LSystemNode> nodes = node.getChildren();
@@ -285,9 +285,11 @@ namespace LSystemSpace
         /// <param name="indexList">list we should add these indices to</param>
         private void generateIndices(LSystemNode node, List<short> indexList)
         {
-            short parent1 = node.getParent().getVBufferIndex();
+            // The 16-bit indices are read unsigned, so a pair past 32767 is stored as a negative
+            // short.
+            short parent1 = (short)node.getParent().getVBufferIndex();
             short parent2 = (short)(parent1 + 1);
-            short current1 = node.getVBufferIndex();
+            short current1 = (short)node.getVBufferIndex();
             short current2 = (short)(current1 + 1);
             // Two triangles joining the parent's pair to this node's pair: (p1, p2, c1) and (p2,
             // c1, c2).

@@ -74,7 +74,8 @@ namespace LSystemSpace
             pos = -(startPan * (1.0f - portionTime) + endPan * portionTime);
             // The pan is scaled by the same aspect ratio as the size so the offsets stay in the
             // image's frame.
-            pos *= 2.35f / aspectRatio;
+            if (aspectRatio < 2.35f)
+                pos *= aspectRatio / 2.35f;
 
             base.Update(deltaT);
         }

@@ -120,9 +120,8 @@ namespace LSystemSpace {
                             (byte)(particles[j - 1].Color.B * (r.NextDouble() * 0.3 + 0.7)));
                         lifetimeOffsets[j] = randomExtraLifetime * (float)r.NextDouble();
                     }
-                    // The loop adds one more, so i moves on by 9 in total and the particle at i+8
-                    // is never initialised.
-                    i += 8;
+                    // The loop adds one more, so i moves on to the next trail head at i+8.
+                    i += 7;
                 }
             }
         }

@@ -339,6 +339,8 @@ namespace LSystemSpace
             }
             // Holds a squared distance; MaxValue means no live defender in list 3.
             closestFriendlyDefender = Single.MaxValue;
+            if (owner == null)
+                return;
             float dist;
             foreach (StrongEntity e in owner.entities[3])
             {

@@ -37,13 +37,11 @@ namespace LSystemSpace
             this.projectileList = projectileList;
             this.attractors = attractors;
 
-            // Picks a target before the missile flag is set, so this first call counts the target
-            // as a regular turret would.
+            this.isMissileTurret = isMissileTurret;
             findNewTarget(true);
 
             note = rand.Next(6);
 
-            this.isMissileTurret = isMissileTurret;
             if (isMissileTurret)
             {
                 constantSound = SoundManager.Instance.missileLauncherSounds;
@@ -80,13 +78,15 @@ namespace LSystemSpace
 
         public override void Update(float deltaT)
         {
+            // Time stops adding up once a shot is due, so a turret that waited without a target
+            // fires once when it finds one, not a burst.
             if (!LSystemGame.instance.multiplayerMode)
             {
-                tSinceFire += deltaT;
+                if (tSinceFire <= firingRate) tSinceFire += deltaT;
             }
             else
             {
-                FTSinceFire += LSystemGame.F_INT_SIMULATION_TIMESTEP;
+                if (FTSinceFire <= fFiringRate) FTSinceFire += LSystemGame.F_INT_SIMULATION_TIMESTEP;
             }
             if (currentTarget != null)
             {
