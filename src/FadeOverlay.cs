@@ -35,7 +35,7 @@ namespace LSystemSpace
                 // A FadeOutOnce with no pending trigger keeps its opacity and timer as they were.
                 if (fadeType == FadeType.FadeOut || DoTriggeredFade)
                 {
-                    if (DoTriggeredFade)
+                    if (fadeType == FadeType.FadeOutOnce)
                     {
                         DoTriggeredFade = false;
                     }

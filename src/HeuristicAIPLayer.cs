@@ -285,9 +285,8 @@ namespace LSystemSpace
                         foreach (Entity e in p.entities[i])
                         {
                             Vector3 posDiff = e.Position - testChoice.pos;
-                            // Summed radii are compared directly with the squared distance, so
-                            // this is not a squared radius.
                             float radiusSqrd = (Entity.BuildRadii[testChoice.toBuild] + Entity.BuildRadii[e.whichEntity]);
+                            radiusSqrd *= radiusSqrd;
                             if (posDiff.LengthSquared() <= radiusSqrd)
                             {
 
@@ -382,11 +381,11 @@ namespace LSystemSpace
             // splitting applies.
             if (testChoice.toBuild != 2)
             {
-                int numClose = 0;
-                float closestDist = 100000000f;
                 foreach (Player p in LSystemGame.instance.players)
                 {
                     if (p == this) { continue; }
+                    int numClose = 0;
+                    float closestDist = 100000000f;
                     foreach (Entity e in p.entities[1])
                     {
                         float dist = Vector3.DistanceSquared(testChoice.pos, e.Position);
@@ -403,8 +402,6 @@ namespace LSystemSpace
                             }
                         }
                     }
-                    // numClose is not reset between players, so counts carry over to later players
-                    // in the loop.
                     if (numClose >= 1)
                     {
                         if (numClose == 1 && p.entities[1].Count > 1 && shouldSplitTurrets && closestDist < 2500)

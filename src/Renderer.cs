@@ -191,9 +191,9 @@ namespace LSystemSpace
 
             LSystemTex = content.Load<Texture2D>("Content\\perlin");
 
-            // Slot 1 is never loaded, so TransitionToSkybox(1) sets skyboxTex to null.
             skyboxTextures = new Texture2D[4];
             skyboxTextures[0] = content.Load<Texture2D>("Content\\sky1");
+            skyboxTextures[1] = content.Load<Texture2D>("Content\\sky2");
 
             skyboxTextures[2] = content.Load<Texture2D>("Content\\sky3");
             skyboxTextures[3] = content.Load<Texture2D>("Content\\sky4");

@@ -124,9 +124,11 @@ namespace LSystemSpace
                 distances[maxDistanceIndex] = distance;
                 closestEntities[maxDistanceIndex] = entity;
 
-                // On replacement an entity of type 5 keeps the previous slot's volume, unlike the
-                // free-slot path, which reads warningAlpha.
-                if (healthVolume && entity.whichEntity != 5)
+                if (healthVolume && entity.whichEntity == 5)
+                {
+                    volumes[maxDistanceIndex] = (entity as Avatar).warningAlpha;
+                }
+                else if (healthVolume)
                 {
                     if (!LSystemGame.instance.multiplayerMode)
                     {
@@ -178,7 +180,9 @@ namespace LSystemSpace
                     // its place.
                     if (sounds[i].IsStopped)
                     {
-                        sounds[i] = soundBank.GetCue(sounds[i].Name);
+                        Cue stoppedCue = sounds[i];
+                        sounds[i] = soundBank.GetCue(stoppedCue.Name);
+                        stoppedCue.Dispose();
                     }
 
                     emitters[i].Position = closestEntities[i].Position;
