@@ -379,6 +379,9 @@ namespace LSystemSpace
                                     }
 
                                     peer.Connect(message.SenderEndpoint);
+                                    // The next refresh is put off so that it does not drop this
+                                    // connection.
+                                    timeSinceSearch = 0;
                                     NetworkMessage = "Game found! Connecting...";
                                 }
                             }
@@ -865,6 +868,8 @@ namespace LSystemSpace
                 }
                 
                 gameState = NetworkGameState.Idle;
+                knowsIfHost = true;
+                NATStarted = false;
             }
             else
             {

@@ -27,9 +27,8 @@ namespace LSystemSpace
             try
             {
                 XmlSerializer deserializer = new XmlSerializer(typeof(SavedLevels));
-                TextReader textReader = new StreamReader(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Star-Twine\\SavedLevels.xml"));
-                instance = (SavedLevels)deserializer.Deserialize(textReader);
-                textReader.Close();
+                using (TextReader textReader = new StreamReader(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Star-Twine\\SavedLevels.xml")))
+                    instance = (SavedLevels)deserializer.Deserialize(textReader);
             }
             catch (Exception)
             {
@@ -39,9 +38,10 @@ namespace LSystemSpace
         }
 
         /// <summary>
-        /// Write failures are swallowed, so a failed save leaves only the in-memory list.
+        /// Write failures are swallowed, so a failed save leaves only the in-memory list; the
+        /// result says whether the file was written.
         /// </summary>
-        public static void Save()
+        public static bool Save()
         {
             try
             {
@@ -51,13 +51,14 @@ namespace LSystemSpace
                     Directory.CreateDirectory(path);
                 }
                 XmlSerializer serializer = new XmlSerializer(typeof(SavedLevels));
-                TextWriter textWriter = new StreamWriter(Path.Combine(path, "SavedLevels.xml"));
-                serializer.Serialize(textWriter, instance);
-                textWriter.Close();
+                using (TextWriter textWriter = new StreamWriter(Path.Combine(path, "SavedLevels.xml")))
+                    serializer.Serialize(textWriter, instance);
             }
             catch (Exception)
             {
+                return false;
             }
+            return true;
         }
 
         public List<int> Saved = new List<int>();
@@ -77,8 +78,10 @@ namespace LSystemSpace
                 Saved.Remove(seed);
             }
             Saved.Insert(0, seed);
-            Save();
-            PopupNotification.instance.ShowNotification("Success", "The level has been saved.", false);
+            if (Save())
+                PopupNotification.instance.ShowNotification("Success", "The level has been saved.", false);
+            else
+                PopupNotification.instance.ShowNotification("Error", "The level could not be saved.", false);
         }
     }
 }

@@ -90,9 +90,8 @@ namespace LSystemSpace
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Settings));
-                TextReader reader = new StreamReader(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Star-Twine\\Settings.xml"));
-                instance = (Settings)serializer.Deserialize(reader);
-                reader.Close();
+                using (TextReader reader = new StreamReader(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Star-Twine\\Settings.xml")))
+                    instance = (Settings)serializer.Deserialize(reader);
                 // Set after deserializing because this field is XmlIgnored and is not stored in
                 // the file.
                 instance.foundSettings = true;
@@ -114,12 +113,11 @@ namespace LSystemSpace
                     Directory.CreateDirectory(dir);
                 }
 
-                // If serializing throws, the writer is never closed, and the exception is
+                // If serializing throws, the writer is still closed, and the exception is
                 // swallowed.
                 XmlSerializer serializer = new XmlSerializer(typeof(Settings));
-                TextWriter writer = new StreamWriter(Path.Combine(dir, "Settings.xml"));
-                serializer.Serialize(writer, instance);
-                writer.Close();
+                using (TextWriter writer = new StreamWriter(Path.Combine(dir, "Settings.xml")))
+                    serializer.Serialize(writer, instance);
             }
             catch (Exception)//If it fails for some reason, it's not a massive deal, so just give up
             {

@@ -146,14 +146,13 @@ namespace LSystemSpace
                     break;
                 case UIID.ID.CampaignLevelSwitcher:
                     options = new List<string>();
-                    for (int x = 0; x < Math.Min(Settings.Instance.NUM_LEVELS_UNLOCKED, Level.CampaignLevels.Count); x++)
+                    for (int x = 0; x < Math.Max(1, Math.Min(Settings.Instance.NUM_LEVELS_UNLOCKED, Level.CampaignLevels.Count)); x++)
                     {
                         options.Add("Level " + Level.CampaignLevels[x].number + ": " + Level.CampaignLevels[x].name);
                     }
-                    // CURRENT_LEVEL is clamped to the campaign's last index and written back to
-                    // the settings. It can still exceed the number of unlocked options built
-                    // above, in which case options[selectedIndex] below throws.
-                    Settings.Instance.CURRENT_LEVEL = Math.Min(Settings.Instance.CURRENT_LEVEL, Level.CampaignLevels.Count - 1);
+                    // The first level is always listed. CURRENT_LEVEL is clamped to the last
+                    // listed level and written back to the settings.
+                    Settings.Instance.CURRENT_LEVEL = Math.Min(Settings.Instance.CURRENT_LEVEL, options.Count - 1);
                     selectedIndex = Settings.Instance.CURRENT_LEVEL;
                     break;
                 case UIID.ID.SearchTypeSwitcher:

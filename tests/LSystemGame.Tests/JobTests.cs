@@ -133,10 +133,12 @@ namespace LSystemSpace.Tests
         public void CampaignPlayRunsIntroThenLevelOneWithItsScript()
         {
             ToMainMenu();
-            f.Do(() => Settings.Instance.CURRENT_LEVEL = 0);
+            // A saved level past the unlocked ones falls back to the last unlocked level.
+            f.Do(() => { Settings.Instance.NUM_LEVELS_UNLOCKED = 1; Settings.Instance.CURRENT_LEVEL = 3; });
             f.Click(GameFixture.Find(Sm.MainMenu, UIID.ID.Campaign));
             f.Step();
             Assert.Same(Sm.CampaignMenu, Sm.currentScreen);
+            Assert.Equal(0, Settings.Instance.CURRENT_LEVEL);
             f.Click(GameFixture.Find(Sm.CampaignMenu, UIID.ID.CampaignPlayButton));
             f.Step();
             Assert.Equal(LSystemGame.UIMode.Cinematic, f.Game.uiMode);
