@@ -215,7 +215,12 @@ namespace LSystemSpace
             }
 
             if (debris != null)
+            {
                 debris.Update(deltaT);
+                // Ends with its debris, before another explosion can take the pool slot.
+                if (debris.destroyed)
+                    destroyed = true;
+            }
             mist.Update(deltaT);
 
             // Lifetime is decremented after the vertices are sized, so the first frame draws at
