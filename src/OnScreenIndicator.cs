@@ -50,7 +50,7 @@ namespace LSystemSpace
           : base(Vector2.Zero, Vector2.Zero, UIObject.HAlign.Relative, UIObject.VAlign.Relative, false, UIObject.ContentType.Structural, "")
         {
             this.firstUpdate = true;
-            this.entity = (Entity)entity;
+            this.entity = entity;
             this.entityPosition = position;
             this.effect = effect;
             this.indicatorType = OnScreenIndicator.Type.Structure;
@@ -89,7 +89,7 @@ namespace LSystemSpace
         public OnScreenIndicator(ObjectiveTarget target)
           : base(Vector2.Zero, Vector2.Zero, UIObject.HAlign.Relative, UIObject.VAlign.Relative, false, UIObject.ContentType.Structural, "")
         {
-            this.entity = (Entity)target;
+            this.entity = target;
             this.entityPosition = target.Position;
             this.indicatorType = OnScreenIndicator.Type.ObjectiveTarget;
             this.indicator = new UIObject(Vector2.Zero, Vector2.Zero, UIObject.HAlign.Center, UIObject.VAlign.Center, false, UIObject.ContentType.Image, "onscreenindicatortopleft");
@@ -120,65 +120,65 @@ namespace LSystemSpace
                 {
                     // The icon is chosen here rather than in the constructor, once per indicator.
                     this.icon.param = Entity.iconNames[this.entity.whichEntity];
-                    if (this.entity.owner != LSystemGame.instance.UserPlayer && this.entity.whichEntity == 4)
+                    if (this.entity.owner != LSystemGame.instance.UserPlayer && this.entity.whichEntity == Entity.MISSILE_TURRET)
                     {
-                        this.alertIcon = new UIObject(new Vector2(0.0f, -60f), new Vector2(50f, 50f), UIObject.HAlign.Center, UIObject.VAlign.Top, false, UIObject.ContentType.Image, "alerticon");
+                        this.alertIcon = new UIObject(new Vector2(0.0f, -ALERT_ICON_OFFSET), new Vector2(ALERT_ICON_SIZE, ALERT_ICON_SIZE), UIObject.HAlign.Center, UIObject.VAlign.Top, false, UIObject.ContentType.Image, "alerticon");
                         this.icon.InnerElements.Add(this.alertIcon);
                     }
                 }
                 if (this.entity.destroyed)
                     this.destroyed = true;
                 // Lifetime only counts after the structure has been seen on screen, and never for
-                // entity kind 4. Those indicators stay until the entity is destroyed or the camera
+                // missile turrets. Those indicators stay until the entity is destroyed or the camera
                 // comes close.
-                if (this.hasBeenOnScreen && this.entity.whichEntity != 4)
+                if (this.hasBeenOnScreen && this.entity.whichEntity != Entity.MISSILE_TURRET)
                     this.timeLived += deltaT;
                 // Opacity fades linearly from 1 at 1 second to 0 at 3 seconds, so at 2 seconds it
                 // is 0.5.
-                if ((double)this.timeLived > 1.0)
+                if (this.timeLived > START_FADE)
                     this.opacity = Math.Max(0.0f, (float)(1.0 - ((double)this.timeLived - 1.0) / 2.0));
-                if ((double)this.timeLived > 3.0)
+                if (this.timeLived > LIFETIME)
                     this.destroyed = true;
-                if (this.entity.owner != LSystemGame.instance.UserPlayer && this.entity.whichEntity == 4)
+                if (this.entity.owner != LSystemGame.instance.UserPlayer && this.entity.whichEntity == Entity.MISSILE_TURRET)
                 {
                     // This is a triangle wave with a 0.25 s period: t % 0.25 / 0.125 runs from 0
                     // to 2 and is folded back to 0..1..0. For t = 0.1875 the raw value is 1.5,
                     // which folds to 0.5, giving an alpha of about 127.
-                    float num = this.t % 0.25f / 0.125f;
-                    if ((double)num > 1.0)
-                        num = 2f - num;
-                    this.alertIcon.color.A = (byte)(num * 255f);
+                    float pulse = this.t % 0.25f / 0.125f;
+                    if (pulse > 1f)
+                        pulse = 2f - pulse;
+                    this.alertIcon.color.A = (byte)(pulse * 255f);
                 }
             }
-            Vector3 vector3 = Vector3.Zero;
+            Vector3 screenPos = Vector3.Zero;
             if (this.indicatorType == OnScreenIndicator.Type.Structure || this.indicatorType == OnScreenIndicator.Type.ObjectiveTarget)
             {
-                vector3 = LSystemGame.instance.GetScreenPosition(this.entityPosition);
+                screenPos = LSystemGame.instance.GetScreenPosition(this.entityPosition);
                 this.worldPos = this.entityPosition;
             }
             else if (this.indicatorType == OnScreenIndicator.Type.Target)
             {
                 // Target mode follows the enemy entity nearest the avatar's closest point, by
-                // squared distance. It skips the user's own entities and list 2. The 1E+14 start
+                // squared distance. It skips the user's own entities and black holes. The 1E+14 start
                 // value means anything farther away than that is ignored.
                 Vector3 closestPoint = LSystemGame.instance.avatar.closestPoint;
-                float num1 = 1E+14f;
-                Entity entity = (Entity)null;
+                float closestDistSq = 1E+14f;
+                Entity closest = null;
                 foreach (Player player in LSystemGame.instance.players)
                 {
                     if (player != LSystemGame.instance.UserPlayer)
                     {
-                        for (int whichEntity = 0; whichEntity < 5; ++whichEntity)
+                        for (int whichEntity = 0; whichEntity < Entity.ENTITY_BUILDABLE_MAX; ++whichEntity)
                         {
-                            if (whichEntity != 2)
+                            if (whichEntity != Entity.BLACK_HOLE)
                             {
-                                foreach (Entity entity1 in player.entities[whichEntity])
+                                foreach (Entity candidate in player.entities[whichEntity])
                                 {
-                                    float num2 = Vector3.DistanceSquared(entity1.Position, closestPoint);
-                                    if ((double)num2 < (double)num1)
+                                    float distSq = Vector3.DistanceSquared(candidate.Position, closestPoint);
+                                    if (distSq < closestDistSq)
                                     {
-                                        num1 = num2;
-                                        entity = entity1;
+                                        closestDistSq = distSq;
+                                        closest = candidate;
                                     }
                                 }
                             }
@@ -187,25 +187,25 @@ namespace LSystemSpace
                 }
                 // With no candidate the indicator hides and skips the rest of the update,
                 // including base.Update.
-                if (entity == null)
+                if (closest == null)
                 {
                     this.hidden = true;
                     return;
                 }
                 this.hidden = false;
-                this.entity = entity;
-                this.worldPos = entity.Position;
-                vector3 = LSystemGame.instance.GetScreenPosition(entity.Position);
+                this.entity = closest;
+                this.worldPos = closest.Position;
+                screenPos = LSystemGame.instance.GetScreenPosition(closest.Position);
             }
             // The point counts as on screen only if X and Y are inside (-1, 1) and the depth is
             // inside (0, 1). Points at or past either depth bound use the edge arrow.
-            if ((double)vector3.X > -1.0 && (double)vector3.X < 1.0 && (double)vector3.Y > -1.0 && (double)vector3.Y < 1.0 && ((double)vector3.Z > 0.0 && (double)vector3.Z < 1.0))
+            if (screenPos.X > -1f && screenPos.X < 1f && screenPos.Y > -1f && screenPos.Y < 1f && (screenPos.Z > 0.0f && screenPos.Z < 1f))
             {
                 this.hasBeenOnScreen = true;
-                this.DoLayout(new Vector2(vector3.X, vector3.Y), true);
-                // Coming within 200 units of a structure retires its indicator. Enemy entities of
-                // kind 4 are exempt and stay marked.
-                if (this.indicatorType == OnScreenIndicator.Type.Structure && (double)Vector3.Distance(this.entityPosition, LSystemGame.instance.camera.pos) < 200.0 && (this.entity.owner == LSystemGame.instance.UserPlayer || this.entity.whichEntity != 4))
+                this.DoLayout(new Vector2(screenPos.X, screenPos.Y), true);
+                // Coming within 200 units of a structure retires its indicator. Enemy missile
+                // turrets are exempt and stay marked.
+                if (this.indicatorType == OnScreenIndicator.Type.Structure && Vector3.Distance(this.entityPosition, LSystemGame.instance.camera.pos) < CUTOFF_DISTANCE && (this.entity.owner == LSystemGame.instance.UserPlayer || this.entity.whichEntity != Entity.MISSILE_TURRET))
                     this.destroyed = true;
                 this.wasJustOffScreen = false;
                 // While the radial menu or a popup notification is showing, on-screen indicators
@@ -217,11 +217,11 @@ namespace LSystemSpace
                 // Depth of 1 or more flips the direction so the arrow points toward the point
                 // rather than away. Dividing by the larger component puts the arrow on the screen
                 // edge: (0.5, 2) normalizes to about (0.24, 0.97), then becomes (0.25, 1).
-                Vector2 direction = new Vector2(vector3.X, vector3.Y);
+                Vector2 direction = new Vector2(screenPos.X, screenPos.Y);
                 direction.Normalize();
-                if ((double)vector3.Z >= 1.0)
+                if (screenPos.Z >= 1f)
                     direction *= -1f;
-                if ((double)Math.Abs(direction.X) > (double)Math.Abs(direction.Y))
+                if (Math.Abs(direction.X) > Math.Abs(direction.Y))
                     direction /= Math.Abs(direction.X);
                 else
                     direction /= Math.Abs(direction.Y);
@@ -249,56 +249,56 @@ namespace LSystemSpace
                 {
                     int backBufferWidth = LSystemGame.instance.GraphicsDevice.PresentationParameters.BackBufferWidth;
                     int backBufferHeight = LSystemGame.instance.GraphicsDevice.PresentationParameters.BackBufferHeight;
-                    Vector2 vector2;
+                    Vector2 pixelPos;
                     // This converts to pixels with Y flipped. On a 1280x720 buffer, (0, 0) maps to
                     // (640, 360) and (-1, 1) maps to (0, 0).
-                    vector2.X = (float)(((double)screenpos.X + 1.0) / 2.0 * backBufferWidth);
-                    vector2.Y = (float)((1.0 - ((double)screenpos.Y + 1.0) / 2.0) * backBufferHeight);
-                    if (this.entity.owner != LSystemGame.instance.UserPlayer && this.entity.whichEntity == 4)
+                    pixelPos.X = (float)(((double)screenpos.X + 1.0) / 2.0 * backBufferWidth);
+                    pixelPos.Y = (float)((1.0 - ((double)screenpos.Y + 1.0) / 2.0) * backBufferHeight);
+                    if (this.entity.owner != LSystemGame.instance.UserPlayer && this.entity.whichEntity == Entity.MISSILE_TURRET)
                     {
                         this.alertIcon.vAlign = UIObject.VAlign.Top;
-                        this.alertIcon.pos.Y = -60f;
+                        this.alertIcon.pos.Y = -ALERT_ICON_OFFSET;
                     }
                     // Within one indicator width (127 px) of a side, the callout is forced to
                     // extend inward so it stays inside the screen.
-                    if ((double)vector2.X < 127.0)
+                    if (pixelPos.X < ONSCREEN_INDICATOR_WIDTH)
                     {
                         this.indicator.hAlign = UIObject.HAlign.Left;
-                        this.icon.pos.X = -3.5f;
+                        this.icon.pos.X = -ICON_PADDING;
                         this.icon.hAlign = UIObject.HAlign.Right;
                     }
-                    else if ((double)vector2.X > (double)backBufferWidth - 127.0)
+                    else if (pixelPos.X > backBufferWidth - ONSCREEN_INDICATOR_WIDTH)
                     {
                         this.indicator.hAlign = UIObject.HAlign.Right;
-                        this.icon.pos.X = 3.5f;
+                        this.icon.pos.X = ICON_PADDING;
                         this.icon.hAlign = UIObject.HAlign.Left;
                     }
                     else if (this.firstUpdate || this.wasJustOffScreen)
                     {
-                        if ((double)screenpos.X > 0.0)
+                        if (screenpos.X > 0.0f)
                         {
                             this.indicator.hAlign = UIObject.HAlign.Left;
-                            this.icon.pos.X = -3.5f;
+                            this.icon.pos.X = -ICON_PADDING;
                             this.icon.hAlign = UIObject.HAlign.Right;
                         }
                         else
                         {
                             this.indicator.hAlign = UIObject.HAlign.Right;
-                            this.icon.pos.X = 3.5f;
+                            this.icon.pos.X = ICON_PADDING;
                             this.icon.hAlign = UIObject.HAlign.Left;
                         }
                     }
                     // The same rule applies vertically, using the 72 px indicator height.
-                    if ((double)vector2.Y < 72.0)
+                    if (pixelPos.Y < ONSCREEN_INDICATOR_HEIGHT)
                     {
                         this.indicator.vAlign = UIObject.VAlign.Top;
-                        this.icon.pos.Y = -3.5f;
+                        this.icon.pos.Y = -ICON_PADDING;
                         this.icon.vAlign = UIObject.VAlign.Bottom;
                     }
-                    else if ((double)vector2.Y > (double)backBufferHeight - 72.0)
+                    else if (pixelPos.Y > backBufferHeight - ONSCREEN_INDICATOR_HEIGHT)
                     {
                         this.indicator.vAlign = UIObject.VAlign.Bottom;
-                        this.icon.pos.Y = 3.5f;
+                        this.icon.pos.Y = ICON_PADDING;
                         this.icon.vAlign = UIObject.VAlign.Top;
                     }
                     else if (this.firstUpdate || this.wasJustOffScreen)
@@ -308,20 +308,20 @@ namespace LSystemSpace
                         if (!OnScreenIndicator.nextIndicatorFacingUp)
                         {
                             this.indicator.vAlign = UIObject.VAlign.Top;
-                            this.icon.pos.Y = -3.5f;
+                            this.icon.pos.Y = -ICON_PADDING;
                             this.icon.vAlign = UIObject.VAlign.Bottom;
                             OnScreenIndicator.nextIndicatorFacingUp = true;
                         }
                         else
                         {
                             this.indicator.vAlign = UIObject.VAlign.Bottom;
-                            this.icon.pos.Y = 3.5f;
+                            this.icon.pos.Y = ICON_PADDING;
                             this.icon.vAlign = UIObject.VAlign.Top;
                             OnScreenIndicator.nextIndicatorFacingUp = false;
                         }
                     }
-                    this.indicator.size.X = 127f;
-                    this.indicator.size.Y = 72f;
+                    this.indicator.size.X = ONSCREEN_INDICATOR_WIDTH;
+                    this.indicator.size.Y = ONSCREEN_INDICATOR_HEIGHT;
                     // The sprite name names the corner opposite the alignment, because the
                     // callout's tip sits at the tracked point.
                     if (this.indicator.hAlign == UIObject.HAlign.Left && this.indicator.vAlign == UIObject.VAlign.Top)
@@ -340,12 +340,12 @@ namespace LSystemSpace
                     this.InnerElements[0] = this.targetIndicator;
                     if (this.entity != null)
                     {
-                        float num = Vector3.Distance(this.entity.Position, LSystemGame.instance.camera.pos);
+                        float distance = Vector3.Distance(this.entity.Position, LSystemGame.instance.camera.pos);
                         // The size is 40 + 2000 / distance, so at 100 units it is 60 and far away
                         // it approaches 40. A zero distance is skipped to avoid dividing by zero.
-                        if ((double)num > 0.0)
+                        if (distance > 0.0f)
                         {
-                            float x = (float)(40.0 + 2000.0 / (double)num);
+                            float x = (float)(40.0 + 2000.0 / (double)distance);
                             this.targetIndicator.size.X = x;
                             this.targetIndicator.size.Y = x;
                         }
@@ -355,54 +355,54 @@ namespace LSystemSpace
             else
             {
                 this.InnerElements[0] = this.indicator;
-                if ((double)Math.Abs(screenpos.X) > (double)Math.Abs(screenpos.Y))
+                if (Math.Abs(screenpos.X) > Math.Abs(screenpos.Y))
                 {
-                    if ((double)screenpos.X > 0.0)
+                    if (screenpos.X > 0.0f)
                     {
-                        this.indicator.size.X = 56f;
-                        this.indicator.size.Y = 37f;
+                        this.indicator.size.X = UP_INDICATOR_HEIGHT;
+                        this.indicator.size.Y = UP_INDICATOR_WIDTH;
                         this.indicator.hAlign = UIObject.HAlign.Right;
                         this.indicator.vAlign = UIObject.VAlign.Center;
                         this.indicator.param = "offscreenindicatorright";
-                        this.icon.pos.X = 3.5f;
+                        this.icon.pos.X = ICON_PADDING;
                         this.icon.pos.Y = 0.0f;
                         this.icon.hAlign = UIObject.HAlign.Left;
                         this.icon.vAlign = UIObject.VAlign.Center;
                     }
                     else
                     {
-                        this.indicator.size.X = 56f;
-                        this.indicator.size.Y = 37f;
+                        this.indicator.size.X = UP_INDICATOR_HEIGHT;
+                        this.indicator.size.Y = UP_INDICATOR_WIDTH;
                         this.indicator.hAlign = UIObject.HAlign.Left;
                         this.indicator.vAlign = UIObject.VAlign.Center;
                         this.indicator.param = "offscreenindicatorleft";
-                        this.icon.pos.X = -3.5f;
+                        this.icon.pos.X = -ICON_PADDING;
                         this.icon.pos.Y = 0.0f;
                         this.icon.hAlign = UIObject.HAlign.Right;
                         this.icon.vAlign = UIObject.VAlign.Center;
                     }
                 }
-                else if ((double)screenpos.Y > 0.0)
+                else if (screenpos.Y > 0.0f)
                 {
-                    this.indicator.size.X = 37f;
-                    this.indicator.size.Y = 56f;
+                    this.indicator.size.X = UP_INDICATOR_WIDTH;
+                    this.indicator.size.Y = UP_INDICATOR_HEIGHT;
                     this.indicator.hAlign = UIObject.HAlign.Center;
                     this.indicator.vAlign = UIObject.VAlign.Top;
                     this.indicator.param = "offscreenindicatorup";
                     this.icon.pos.X = 0.0f;
-                    this.icon.pos.Y = -3.5f;
+                    this.icon.pos.Y = -ICON_PADDING;
                     this.icon.hAlign = UIObject.HAlign.Center;
                     this.icon.vAlign = UIObject.VAlign.Bottom;
                 }
                 else
                 {
-                    this.indicator.size.X = 37f;
-                    this.indicator.size.Y = 56f;
+                    this.indicator.size.X = UP_INDICATOR_WIDTH;
+                    this.indicator.size.Y = UP_INDICATOR_HEIGHT;
                     this.indicator.hAlign = UIObject.HAlign.Center;
                     this.indicator.vAlign = UIObject.VAlign.Bottom;
                     this.indicator.param = "offscreenindicatordown";
                     this.icon.pos.X = 0.0f;
-                    this.icon.pos.Y = 3.5f;
+                    this.icon.pos.Y = ICON_PADDING;
                     this.icon.hAlign = UIObject.HAlign.Center;
                     this.icon.vAlign = UIObject.VAlign.Top;
                 }
@@ -412,12 +412,12 @@ namespace LSystemSpace
                     if (this.indicator.vAlign == UIObject.VAlign.Top)
                     {
                         this.alertIcon.vAlign = UIObject.VAlign.Bottom;
-                        this.alertIcon.pos.Y = 60f;
+                        this.alertIcon.pos.Y = ALERT_ICON_OFFSET;
                     }
                     else
                     {
                         this.alertIcon.vAlign = UIObject.VAlign.Top;
-                        this.alertIcon.pos.Y = -60f;
+                        this.alertIcon.pos.Y = -ALERT_ICON_OFFSET;
                     }
                 }
             }
@@ -438,13 +438,13 @@ namespace LSystemSpace
             // indicator follows the camera as it is when drawing, not as it was during Update. It
             // uses the same edge clamping as Update.
             Vector3 screenPosition = LSystemGame.instance.GetScreenPosition(this.worldPos);
-            if (!((double)screenPosition.X > -1.0) || !((double)screenPosition.X < 1.0) || !((double)screenPosition.Y > -1.0) || !((double)screenPosition.Y < 1.0) || !((double)screenPosition.Z > 0.0) || !((double)screenPosition.Z < 1.0))
+            if (!(screenPosition.X > -1f) || !(screenPosition.X < 1f) || !(screenPosition.Y > -1f) || !(screenPosition.Y < 1f) || !(screenPosition.Z > 0.0f) || !(screenPosition.Z < 1f))
             {
                 Vector2 direction = new Vector2(screenPosition.X, screenPosition.Y);
                 direction.Normalize();
-                if ((double)screenPosition.Z >= 1.0)
+                if (screenPosition.Z >= 1f)
                     direction *= -1f;
-                if ((double)Math.Abs(direction.X) > (double)Math.Abs(direction.Y))
+                if (Math.Abs(direction.X) > Math.Abs(direction.Y))
                     direction /= Math.Abs(direction.X);
                 else
                     direction /= Math.Abs(direction.Y);
