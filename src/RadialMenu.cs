@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -38,7 +37,7 @@ namespace LSystemSpace
         /// <summary>
         /// Indexed by entity type, not by menu position, so lookups go through ordering first.
         /// </summary>
-        public bool[] locked = new bool[5];
+        public bool[] locked = new bool[Entity.ENTITY_BUILDABLE_MAX];
 
         public RadialMenu()
             : base(Vector2.Zero, Vector2.Zero, UIObject.HAlign.Fill, UIObject.VAlign.Fill, true, ContentType.Structural, "")
@@ -80,7 +79,7 @@ namespace LSystemSpace
                 // land after it. The list then holds three fixed elements followed by the six ring
                 // slots in angular order.
                 if (c == CANCEL_INDEX)
-                    InnerElements.Insert(CANCEL_INDEX, new UIObject(new Vector2(323f * (float)Math.Sin(theta), -320f * (float)Math.Cos(theta)), new Vector2(100f, 100f), HAlign.Center, VAlign.Center, false,
+                    InnerElements.Insert(CANCEL_INDEX, new UIObject(new Vector2(323f * (float)Math.Sin(theta), -RADIUS * (float)Math.Cos(theta)), new Vector2(100f, 100f), HAlign.Center, VAlign.Center, false,
                                                ContentType.Structural, "iconring",
                                                new List<UIObject>
                                                        {
@@ -93,7 +92,7 @@ namespace LSystemSpace
                         c2--;
                     // Slots sit clockwise from the top, one step of TwoPi/6 = 60 degrees each. The
                     // x radius (323) and y radius (320) differ slightly.
-                    InnerElements.Add(new UIObject(new Vector2(323f * (float)Math.Sin(theta), -320f * (float)Math.Cos(theta)), new Vector2(100f, 100f), HAlign.Center, VAlign.Center, false,
+                    InnerElements.Add(new UIObject(new Vector2(323f * (float)Math.Sin(theta), -RADIUS * (float)Math.Cos(theta)), new Vector2(100f, 100f), HAlign.Center, VAlign.Center, false,
                                                ContentType.Structural, "iconring",
                                                new List<UIObject>
                                                        {
