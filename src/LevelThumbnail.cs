@@ -91,7 +91,7 @@ namespace LSystemSpace
 			Renderer.Instance.drawLineModel(viewMatrix, LSystemGame.instance.camera.thumbnailProjection, world, false);
 			// Restores the back buffer before reading the target, because GetTexture is only valid
 			// once the target is no longer set.
-			Renderer.Instance.GraphicsDevice.SetRenderTarget(0, (RenderTarget2D)null);
+			Renderer.Instance.GraphicsDevice.SetRenderTarget(0, null);
 
 			texture = Renderer.Instance.thumbnailTargets[renderTargetIndex].GetTexture();
 

@@ -58,7 +58,7 @@ namespace LSystemSpace
             if (clicked)
             {
                 // Value is the mouse x over the scaled bar width, clamped to 0..1.
-                value = (float)Math.Min(1f, Math.Max(0f, (mouseState.X - InnerElements[0].topLeft.X) / InnerElements[0].scaledSize.X));
+                value = Math.Min(1f, Math.Max(0f, (mouseState.X - InnerElements[0].topLeft.X) / InnerElements[0].scaledSize.X));
                 // The handle is centred, so 0.5 is the middle; for a 200-wide bar, a value of 1
                 // places it at +100.
                 InnerElements[1].pos.X = (value - 0.5f) * InnerElements[0].size.X;
@@ -87,7 +87,7 @@ namespace LSystemSpace
                 case UIID.ID.MouseSensitivitySlider:
                     // A sensitivity of 0.5..2 maps through log2 to 0..1; a sensitivity of 1 gives
                     // 0.5.
-                    value = (float)Math.Log((double)Settings.Instance.MOUSE_SENSITIVITY, 2.0) / 2f + 0.5f;
+                    value = (float)Math.Log(Settings.Instance.MOUSE_SENSITIVITY, 2.0) / 2f + 0.5f;
                     break;
                 case UIID.ID.SoundSlider:
                     value = Settings.Instance.SOUND_VOLUME;
@@ -119,7 +119,7 @@ namespace LSystemSpace
                     break;
                 case UIID.ID.MouseSensitivitySlider:
                     // 2 to the power of (2v - 1) gives 0.5 to 2 times sensitivity.
-                    Settings.Instance.MOUSE_SENSITIVITY = (float)Math.Pow(2.0, (double)(value * 2f - 1f));
+                    Settings.Instance.MOUSE_SENSITIVITY = (float)Math.Pow(2.0, value * 2f - 1f);
                     break;
                 case UIID.ID.SoundSlider:
                     Settings.Instance.SOUND_VOLUME = value;

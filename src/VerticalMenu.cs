@@ -34,10 +34,10 @@ namespace LSystemSpace
         {
             // Shrinks the buttons so the stack fits within maxHeight. For example, 4 buttons need
             // 65+3*85 = 320, so scale = 255/320 ≈ 0.8. One button gives 65, so scale stays 1.
-            float scale = (float)Math.Min(1, maxHeight / (buttonSize.Y + ((buttons.Count - 1) * verticalSpacing)));
+            float scale = Math.Min(1, maxHeight / (buttonSize.Y + ((buttons.Count - 1) * verticalSpacing)));
             InnerElements.Clear();
             // The backdrop is padded by 50 on each side, which adds 100 to its width and height.
-            InnerElements.Add(new UIObject(new Vector2(0, -darkenerPadding), new Vector2(buttonSize.X + 100, (float)(Math.Min(maxHeight, buttonSize.Y + ((buttons.Count - 1) * verticalSpacing))) + 100), HAlign.Center, VAlign.Top, false, ContentType.Image, "squaredarkener"));
+            InnerElements.Add(new UIObject(new Vector2(0, -darkenerPadding), new Vector2(buttonSize.X + 100, Math.Min(maxHeight, buttonSize.Y + ((buttons.Count - 1) * verticalSpacing)) + 100), HAlign.Center, VAlign.Top, false, ContentType.Image, "squaredarkener"));
             for (int i = 0; i < buttons.Count; i++)
             {
                 InnerElements.Add(new Button(new Vector2(0, i * verticalSpacing * scale), new Vector2(buttonSize.X, buttonSize.Y * scale), HAlign.Center, VAlign.Top, buttons[i].Key, buttonTexture, buttonMouseOverTexture, buttonPressedTexture, new List<UIObject>()
