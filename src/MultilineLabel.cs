@@ -24,8 +24,7 @@ namespace LSystemSpace
         public override void SetText(string text)
         {
             string newText = "";           
-            string txt = text;
-            string[] words = txt.Split(' ');
+            string[] words = text.Split(' ');
             int lastCut = 0;
             int bufferSize = 0;
             foreach (string word in words)
