@@ -278,15 +278,15 @@ namespace LSystemSpace
                             break;
                         case NetIncomingMessageType.Data:
                             Console.WriteLine("Received Data");
-                            int requiredLengthLource = 8;
-                            if (message.LengthBits >= requiredLengthLource)
+                            int requiredLengthBits = 8;
+                            if (message.LengthBits >= requiredLengthBits)
                             {
                                 DataMessageType messageType = (DataMessageType)message.ReadByte();
                                 switch(messageType)
                                 {
                                     case DataMessageType.LevelSeed:
-                                        requiredLengthLource = 40;
-                                        if (message.LengthBits >= requiredLengthLource)
+                                        requiredLengthBits = 40;
+                                        if (message.LengthBits >= requiredLengthBits)
                                         {
                                             int receivedSeed = message.ReadInt32();
                                             gameState = NetworkGameState.Playing;
@@ -310,13 +310,13 @@ namespace LSystemSpace
 
                         case NetIncomingMessageType.Data:
                             Console.WriteLine("Received Data");
-                            int requiredLengthLource = 8;
-                            if (message.LengthBits >= requiredLengthLource)
+                            int requiredLengthBits = 8;
+                            if (message.LengthBits >= requiredLengthBits)
                             {
                                 if (message.ReadByte() == (byte)DataMessageType.LevelSeed)
                                 {
-                                    requiredLengthLource = 48;
-                                    if (message.LengthBits >= requiredLengthLource)
+                                    requiredLengthBits = 48;
+                                    if (message.LengthBits >= requiredLengthBits)
                                     {
                                         NetCommon.MultiplayerLevel levelMode = (NetCommon.MultiplayerLevel)message.ReadByte();
 
@@ -727,9 +727,9 @@ namespace LSystemSpace
                         NetOutgoingMessage toMatchmaker = peer.CreateMessage();
                         toMatchmaker.Write((byte)3);
                         toMatchmaker.Write((byte)1); // i am not matchmaker
-                        IPAddress myText;
+                        IPAddress mask;
                         toMatchmaker.Write(new IPEndPoint(
-                            NetUtility.GetMyAddress(out myText), peer.Port));
+                            NetUtility.GetMyAddress(out mask), peer.Port));
                         toMatchmaker.Write((byte)Settings.Instance.MULTIPLAYER_LEVEL);
                         if(Settings.Instance.MULTIPLAYER_LEVEL == NetCommon.MultiplayerLevel.SelectLevel)
                         {
@@ -854,9 +854,9 @@ namespace LSystemSpace
                 {
                     NetOutgoingMessage msg = peer.CreateMessage();
                     msg.Write((byte)DataMessageType.Surrender);
-                    IPAddress myText;
+                    IPAddress mask;
                     msg.Write(new IPEndPoint(
-                        NetUtility.GetMyAddress(out myText), peer.Port));
+                        NetUtility.GetMyAddress(out mask), peer.Port));
                     IPEndPoint masterServer = new IPEndPoint(
                         NetUtility.Resolve(Settings.Instance.MATCHMAKER_ADDRESS)
                         , 45295);
