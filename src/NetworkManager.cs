@@ -454,24 +454,24 @@ namespace LSystemSpace
                             {
                                 if (message.LengthBits < 393) break;
 
-                                FVector3 buildingStartPositionSuggestion;
-                                buildingStartPositionSuggestion.X = FInt.Create(message.ReadInt64(), false);
-                                buildingStartPositionSuggestion.Y = FInt.Create(message.ReadInt64(), false);
-                                buildingStartPositionSuggestion.Z = FInt.Create(message.ReadInt64(), false);
+                                FVector3 energyNodeStartPositionSuggestion;
+                                energyNodeStartPositionSuggestion.X = FInt.Create(message.ReadInt64(), false);
+                                energyNodeStartPositionSuggestion.Y = FInt.Create(message.ReadInt64(), false);
+                                energyNodeStartPositionSuggestion.Z = FInt.Create(message.ReadInt64(), false);
 
-                                FVector3 conveyorStartPositionSuggestion;
-                                conveyorStartPositionSuggestion.X = FInt.Create(message.ReadInt64(), false);
-                                conveyorStartPositionSuggestion.Y = FInt.Create(message.ReadInt64(), false);
-                                conveyorStartPositionSuggestion.Z = FInt.Create(message.ReadInt64(), false);
+                                FVector3 defenderStartPositionSuggestion;
+                                defenderStartPositionSuggestion.X = FInt.Create(message.ReadInt64(), false);
+                                defenderStartPositionSuggestion.Y = FInt.Create(message.ReadInt64(), false);
+                                defenderStartPositionSuggestion.Z = FInt.Create(message.ReadInt64(), false);
 
                                 int opponentIndex = (LSystemGame.instance.userPlayerIndex + 1) % 2;
 
-                                Entity building = LSystemGame.instance.players[opponentIndex].entities[0][0];
-                                Entity conveyor = LSystemGame.instance.players[opponentIndex].entities[3][0];
+                                Entity energyNode = LSystemGame.instance.players[opponentIndex].entities[Entity.ENERGY_NODE][0];
+                                Entity defender = LSystemGame.instance.players[opponentIndex].entities[Entity.DEFENDER][0];
 
 
-                                building.fPos = buildingStartPositionSuggestion;
-                                conveyor.fPos = conveyorStartPositionSuggestion;
+                                energyNode.fPos = energyNodeStartPositionSuggestion;
+                                defender.fPos = defenderStartPositionSuggestion;
 
                                 string name = message.ReadString();
                                 LSystemGame.instance.players[opponentIndex].name = name;
@@ -793,16 +793,16 @@ namespace LSystemSpace
             {
                 return;
             }
-            Entity building = LSystemGame.instance.UserPlayer.entities[0][0];
-            Entity conveyor = LSystemGame.instance.UserPlayer.entities[3][0];
+            Entity energyNode = LSystemGame.instance.UserPlayer.entities[Entity.ENERGY_NODE][0];
+            Entity defender = LSystemGame.instance.UserPlayer.entities[Entity.DEFENDER][0];
             NetOutgoingMessage msg = peer.CreateMessage();
             msg.Write((byte)DataMessageType.StartingPositions);
-            msg.Write(building.fPos.X.RawValue);
-            msg.Write(building.fPos.Y.RawValue);
-            msg.Write(building.fPos.Z.RawValue);
-            msg.Write(conveyor.fPos.X.RawValue);
-            msg.Write(conveyor.fPos.Y.RawValue);
-            msg.Write(conveyor.fPos.Z.RawValue);
+            msg.Write(energyNode.fPos.X.RawValue);
+            msg.Write(energyNode.fPos.Y.RawValue);
+            msg.Write(energyNode.fPos.Z.RawValue);
+            msg.Write(defender.fPos.X.RawValue);
+            msg.Write(defender.fPos.Y.RawValue);
+            msg.Write(defender.fPos.Z.RawValue);
             msg.Write(Settings.Instance.MULTIPLAYER_NICKNAME);
             peer.SendMessage(msg, peer.Connections, NetDeliveryMethod.ReliableOrdered, 0);
         }
