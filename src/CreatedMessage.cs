@@ -23,7 +23,7 @@ namespace LSystemSpace
         {
             // Messages older than 3.5 seconds are never merged.
             if (timeLived > maxTimeToCombineMessages) return null;
-            CreatedMessage createdMessage = message is CreatedMessage ? (CreatedMessage)message : null;
+            CreatedMessage createdMessage = message as CreatedMessage;
             // Merges only messages for the same owner and entity type, returning a new message
             // with the combined count; null means no merge.
             if (createdMessage != null && createdMessage.owner == owner && createdMessage.entityID == entityID)

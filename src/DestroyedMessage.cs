@@ -39,8 +39,8 @@ namespace LSystemSpace
         {
             // Only messages younger than 3 seconds absorb newer ones. A null result means the two
             // stay separate log entries.
-            if ((double)this.timeLived > (double)this.maxTimeToCombineMessages)
-                return (LogMessage)null;
+            if (this.timeLived > this.maxTimeToCombineMessages)
+                return null;
             if (message is DestroyedMessage)
             {
                 DestroyedMessage destroyedMessage = message as DestroyedMessage;
@@ -49,7 +49,7 @@ namespace LSystemSpace
                 if (destroyedMessage.owner == this.owner && destroyedMessage.entityID == this.entityID)
                     return new DestroyedMessage(this.entityID, this.count + destroyedMessage.count, this.owner);
             }
-            return (LogMessage)null;
+            return null;
         }
     }
 }
