@@ -415,10 +415,6 @@ namespace Microsoft.Xna.Framework
     }
 }
 
-namespace Microsoft.Xna.Framework.Graphics
-{
-}
-
 namespace Microsoft.Xna.Framework.Content
 {
     public class ContentManager
