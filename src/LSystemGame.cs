@@ -472,12 +472,12 @@ namespace LSystemSpace
 
                                     // Type indices below 5 are cast to StrongEntity here; neutral
                                     // entities are logged with no owner.
-                                    if (entity.whichEntity < 5 && !((StrongEntity)entity).silent)
+                                    if (entity.whichEntity < Entity.ENTITY_BUILDABLE_MAX && !((StrongEntity)entity).silent)
                                         Log.instance.AddMessage(new DestroyedMessage(entity.whichEntity, 1, ((StrongEntity)entity).isNeutral ? null : entity.owner));
 
                                     // Releases the target claim this turret held, keeping the
                                     // target's count of attackers right.
-                                    if (entity.whichEntity == 1) //turret
+                                    if (entity.whichEntity == Entity.TURRET) //turret
                                         ((Turret)entity).currentTarget.numTimesTargeted--;
 
                                     // Only entities counted by spawnEntity are subtracted;
@@ -485,10 +485,10 @@ namespace LSystemSpace
                                     // excluded so totalEntities matches what spawnEntity added.
                                     // Only players 0 and 1 are checked, so lists 6 and 7 of a
                                     // third player are still counted.
-                                    if (!ReferenceEquals(list, players[0].entities[6]) &&
-                                        !ReferenceEquals(list, players[1].entities[6]) &&
-                                        !ReferenceEquals(list, players[0].entities[7]) &&
-                                        !ReferenceEquals(list, players[1].entities[7]) &&
+                                    if (!ReferenceEquals(list, players[0].entities[Entity.PROJECTILE]) &&
+                                        !ReferenceEquals(list, players[1].entities[Entity.PROJECTILE]) &&
+                                        !ReferenceEquals(list, players[0].entities[Entity.MISSILE]) &&
+                                        !ReferenceEquals(list, players[1].entities[Entity.MISSILE]) &&
                                         !ReferenceEquals(list, effects) && !ReferenceEquals(list, placeholders))
                                         totalEntities--;
                                 }
@@ -498,7 +498,7 @@ namespace LSystemSpace
                             // structures.
                             if (entityCount > 0)
                             {
-                                if (ReferenceEquals(list, players[0].entities[2]) || ReferenceEquals(list, players[1].entities[2]))
+                                if (ReferenceEquals(list, players[0].entities[Entity.BLACK_HOLE]) || ReferenceEquals(list, players[1].entities[Entity.BLACK_HOLE]))
                                     removedWorldTurret = true;
                             }
                         }
@@ -509,9 +509,9 @@ namespace LSystemSpace
                         {
                             foreach (Player p in players)
                             {
-                                for (int u = 0; u < 5; ++u) //tech boost
+                                for (int u = 0; u < Entity.ENTITY_BUILDABLE_MAX; ++u) //tech boost
                                 {
-                                    if (u != 2)
+                                    if (u != Entity.BLACK_HOLE)
                                     {
                                         foreach (Entity e in p.entities[u])
                                         {
@@ -689,9 +689,9 @@ namespace LSystemSpace
                     {
                         if (!ReferenceEquals(p, p2))
                         {
-                            for (int i = 0; i < 5; ++i)
+                            for (int i = 0; i < Entity.ENTITY_BUILDABLE_MAX; ++i)
                             {
-                                if (i != 2)
+                                if (i != Entity.BLACK_HOLE)
                                     p.turretTargets.Add(p2.entities[i]);
 
                                 p.defenderTargets.Add(p2.entities[i]);
@@ -712,28 +712,28 @@ namespace LSystemSpace
             entities = new List<List<Entity>>();
 
             foreach (Player p in players)
-                entities.Add(p.entities[5]); //avatar
+                entities.Add(p.entities[Entity.AVATAR]); //avatar
 
             foreach (Player p in players)
-                entities.Add(p.entities[2]); //black hole
+                entities.Add(p.entities[Entity.BLACK_HOLE]); //black hole
 
             foreach (Player p in players)
-                entities.Add(p.entities[1]); //turret
+                entities.Add(p.entities[Entity.TURRET]); //turret
 
             foreach (Player p in players)
-                entities.Add(p.entities[3]); //defender
+                entities.Add(p.entities[Entity.DEFENDER]); //defender
 
             foreach (Player p in players)
-                entities.Add(p.entities[4]); //blue turrets
+                entities.Add(p.entities[Entity.MISSILE_TURRET]); //blue turrets
 
             foreach (Player p in players)
-                entities.Add(p.entities[0]); //energy node
+                entities.Add(p.entities[Entity.ENERGY_NODE]); //energy node
 
             foreach (Player p in players)
-                entities.Add(p.entities[6]);
+                entities.Add(p.entities[Entity.PROJECTILE]);
 
             foreach (Player p in players)
-                entities.Add(p.entities[7]); //missiles
+                entities.Add(p.entities[Entity.MISSILE]); //missiles
 
             entities.Add(effects);
 
@@ -742,7 +742,7 @@ namespace LSystemSpace
 
             foreach (Player p in players)
             {
-                attractors.Add(p.entities[2]);
+                attractors.Add(p.entities[Entity.BLACK_HOLE]);
             }
         }
 
@@ -763,18 +763,18 @@ namespace LSystemSpace
                 // Reset before spawning so the counter reflects only this level's entities.
                 this.totalEntities = 0;
 
-                this.spawnEntity(players[0], 3, centerOfMass + radius * maxDistanceFromCenter, true); //defender (stronghold) node
-                this.spawnEntity(players[1], 3, centerOfMass - radius * maxDistanceFromCenter, true); //defender node
+                this.spawnEntity(players[0], Entity.DEFENDER, centerOfMass + radius * maxDistanceFromCenter, true); //defender (stronghold) node
+                this.spawnEntity(players[1], Entity.DEFENDER, centerOfMass - radius * maxDistanceFromCenter, true); //defender node
 
                 // Each energy node is placed at its stronghold's position, so the defender must be
-                // spawned first to exist at entities[3][0].
-                this.spawnEntity(players[0], 0, players[0].entities[3][0].Position, true); //energy node near stronghold 1
-                this.spawnEntity(players[1], 0, players[1].entities[3][0].Position, true);
+                // spawned first to exist at entities[Entity.DEFENDER][0].
+                this.spawnEntity(players[0], Entity.ENERGY_NODE, players[0].entities[Entity.DEFENDER][0].Position, true); //energy node near stronghold 1
+                this.spawnEntity(players[1], Entity.ENERGY_NODE, players[1].entities[Entity.DEFENDER][0].Position, true);
 
                 //spawn the player's avatar as close to their home base as possible
-                Vector3 start = this.lsystem.kdTree.FindClosest(this.UserPlayer.entities[0][0].Position - radius * 10);
-                this.spawnEntity(this.UserPlayer, 5, start, true); //avatar
-                this.avatar = (Avatar)this.UserPlayer.entities[5][0];
+                Vector3 start = this.lsystem.kdTree.FindClosest(this.UserPlayer.entities[Entity.ENERGY_NODE][0].Position - radius * 10);
+                this.spawnEntity(this.UserPlayer, Entity.AVATAR, start, true); //avatar
+                this.avatar = (Avatar)this.UserPlayer.entities[Entity.AVATAR][0];
             }
             else if (level != null)
             {
@@ -783,7 +783,7 @@ namespace LSystemSpace
                     if (p.playerIndex == -1) //add the neutral entity to whichever side is unoccupied
                     {
                         //if it's a black hole, it's neutral
-                        int index = p.whichEntity == 2 ? 1 : 2;
+                        int index = p.whichEntity == Entity.BLACK_HOLE ? 1 : 2;
 
                         //add to player two array, set to neutral owner
                         spawnEntity(players[index], p.whichEntity, p.position, p.fullHealth);
@@ -795,7 +795,7 @@ namespace LSystemSpace
 
                 // Scripted levels always control player 0's first avatar; the level must spawn
                 // one.
-                this.avatar = (Avatar)players[0].entities[5][0];
+                this.avatar = (Avatar)players[0].entities[Entity.AVATAR][0];
             }
 
             this.gameOver = false;
@@ -805,7 +805,7 @@ namespace LSystemSpace
             Renderer.Instance.copyProjectiles();
 
             //combine point lists of players into a single one for fast rendering
-            Renderer.Instance.missilePoints = Renderer.Instance.copyToPointList(players[0].entities[7], Renderer.Instance.copyToPointList(players[1].entities[7], new List<VertexPoint>())).ToArray();
+            Renderer.Instance.missilePoints = Renderer.Instance.copyToPointList(players[0].entities[Entity.MISSILE], Renderer.Instance.copyToPointList(players[1].entities[Entity.MISSILE], new List<VertexPoint>())).ToArray();
         }
 
         /// <summary>
@@ -1135,32 +1135,32 @@ namespace LSystemSpace
             Renderer.Instance.CheckArraySize(this.totalEntities);
             this.totalEntities++;
 
-            if (whichEntity == 2) //black hole
+            if (whichEntity == Entity.BLACK_HOLE) //black hole
                 player.entities[whichEntity].Add(new BlackHole(position, player, fullHealth));
-            else if (whichEntity == 0) //energy node
+            else if (whichEntity == Entity.ENERGY_NODE) //energy node
                 player.entities[whichEntity].Add(new EnergyNode(position, player.color, player, fullHealth));
-            else if (whichEntity == 1) //turret
-                player.entities[whichEntity].Add(new Turret(position, player.color, player.turretTargets, player.entities[6], attractors, player, false, fullHealth));
-            else if (whichEntity == 4) //blue turret
-                player.entities[whichEntity].Add(new Turret(position, Color.White, player.turretTargets, player.entities[7], attractors, player, true, fullHealth));
-            else if (whichEntity == 3) //defender
+            else if (whichEntity == Entity.TURRET) //turret
+                player.entities[whichEntity].Add(new Turret(position, player.color, player.turretTargets, player.entities[Entity.PROJECTILE], attractors, player, false, fullHealth));
+            else if (whichEntity == Entity.MISSILE_TURRET) //blue turret
+                player.entities[whichEntity].Add(new Turret(position, Color.White, player.turretTargets, player.entities[Entity.MISSILE], attractors, player, true, fullHealth));
+            else if (whichEntity == Entity.DEFENDER) //defender
                 player.entities[whichEntity].Add(new Defender(position, player.color, player, player.defenderTargets, fullHealth));
-            else if (whichEntity == 5) //avatar
+            else if (whichEntity == Entity.AVATAR) //avatar
                 player.entities[whichEntity].Add(new Avatar(position, player));
 
             // Avatars and black holes are never cast to StrongEntity here.
-            if (whichEntity != 5 && whichEntity != 2)
+            if (whichEntity != Entity.AVATAR && whichEntity != Entity.BLACK_HOLE)
                 ((StrongEntity)player.entities[whichEntity].Last()).checkIfSafe();
 
             foreach (Player p in players)
             {
                 // A new black hole changes tech boosts, so every player's structures of types 0 to
                 // 4 except black holes are rechecked.
-                if (whichEntity == 2) //black hole, need to check tech boosts
+                if (whichEntity == Entity.BLACK_HOLE) //black hole, need to check tech boosts
                 {
-                    for (int u = 0; u < 5; ++u) //tech boost
+                    for (int u = 0; u < Entity.ENTITY_BUILDABLE_MAX; ++u) //tech boost
                     {
-                        if (u != 2)
+                        if (u != Entity.BLACK_HOLE)
                         {
                             foreach (Entity e in p.entities[u])
                             {
@@ -1174,12 +1174,12 @@ namespace LSystemSpace
                 // targeted right away.
                 if (!ReferenceEquals(player, p))
                 {
-                    foreach (Turret t in p.entities[1])
+                    foreach (Turret t in p.entities[Entity.TURRET])
                     {
                         t.findNewTarget(true);
                     }
 
-                    foreach (Defender d in p.entities[3])
+                    foreach (Defender d in p.entities[Entity.DEFENDER])
                     {
                         d.updateTargets();
                     }
@@ -1188,11 +1188,11 @@ namespace LSystemSpace
 
             // A new defender can be closer than the old one, so the owner's other structures look
             // up their nearest friendly defender again.
-            if (whichEntity == 3) //spawned a defender, refind closest defenders
+            if (whichEntity == Entity.DEFENDER) //spawned a defender, refind closest defenders
             {
-                for (int u = 0; u < 5; ++u)
+                for (int u = 0; u < Entity.ENTITY_BUILDABLE_MAX; ++u)
                 {
-                    if (u != 3)
+                    if (u != Entity.DEFENDER)
                     {
                         foreach (Entity e in player.entities[u])
                         {
