@@ -752,7 +752,7 @@ namespace LSystemSpace
             {
                 // One random direction puts the two strongholds on opposite sides of the centre at
                 // the full radius.
-                Vector3 radius = Utility.randomVector(this.lsystem.r);
+                Vector3 direction = Utility.randomVector(this.lsystem.r);
                 //spawn players on either side of the map
 
                 if (!multiplayerMode || NetworkManager.Instance.isHost)
@@ -763,8 +763,8 @@ namespace LSystemSpace
                 // Reset before spawning so the counter reflects only this level's entities.
                 this.totalEntities = 0;
 
-                this.spawnEntity(players[0], Entity.DEFENDER, centerOfMass + radius * maxDistanceFromCenter, true); //defender (stronghold) node
-                this.spawnEntity(players[1], Entity.DEFENDER, centerOfMass - radius * maxDistanceFromCenter, true); //defender node
+                this.spawnEntity(players[0], Entity.DEFENDER, centerOfMass + direction * maxDistanceFromCenter, true); //defender (stronghold) node
+                this.spawnEntity(players[1], Entity.DEFENDER, centerOfMass - direction * maxDistanceFromCenter, true); //defender node
 
                 // Each energy node is placed at its stronghold's position, so the defender must be
                 // spawned first to exist at entities[Entity.DEFENDER][0].
@@ -772,7 +772,7 @@ namespace LSystemSpace
                 this.spawnEntity(players[1], Entity.ENERGY_NODE, players[1].entities[Entity.DEFENDER][0].Position, true);
 
                 //spawn the player's avatar as close to their home base as possible
-                Vector3 start = this.lsystem.kdTree.FindClosest(this.UserPlayer.entities[Entity.ENERGY_NODE][0].Position - radius * 10);
+                Vector3 start = this.lsystem.kdTree.FindClosest(this.UserPlayer.entities[Entity.ENERGY_NODE][0].Position - direction * 10);
                 this.spawnEntity(this.UserPlayer, Entity.AVATAR, start, true); //avatar
                 this.avatar = (Avatar)this.UserPlayer.entities[Entity.AVATAR][0];
             }
