@@ -32,14 +32,14 @@ namespace LSystemSpace
                     em.SetErrorMessage("Star-Twine version 1.1.0\n" + e);
 
                     em.ShowDialog();
-                    string url = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Star-Twine\\");
-                    if (!Directory.Exists(url))
+                    string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Star-Twine\\");
+                    if (!Directory.Exists(dir))
                     {
-                        Directory.CreateDirectory(url);
+                        Directory.CreateDirectory(dir);
                     }
                     // The StreamWriter overwrites the file, so the log keeps only the latest
                     // crash.
-                    StreamWriter sw = new StreamWriter(Path.Combine(url, "ErrorLog.txt"));
+                    StreamWriter sw = new StreamWriter(Path.Combine(dir, "ErrorLog.txt"));
 
                     sw.WriteLine("Star-Twine version 1.1.0\n");
 
