@@ -29,7 +29,7 @@ namespace LSystemSpace
         {
             // Casting truncates the time, so the count drops once per whole second. At 3.7 s it
             // shows 7.
-            string text = "Game starts in " + (10 - (int)LSystemGame.instance.totalLevelTime) + " seconds";
+            string countdownText = "Game starts in " + (LSystemGame.COUNTDOWN_FROM - (int)LSystemGame.instance.totalLevelTime) + " seconds";
 
             if (LSystemGame.instance.multiplayerMode)
             {
@@ -37,7 +37,7 @@ namespace LSystemSpace
                 if (NetworkManager.Instance.opponentNickname != "")
                 {
                     textLabel1.SetText(Settings.Instance.MULTIPLAYER_NICKNAME + " vs " + NetworkManager.Instance.opponentNickname);
-                    textLabel2.SetText(text);
+                    textLabel2.SetText(countdownText);
                 }
                 else
                 {
@@ -47,7 +47,7 @@ namespace LSystemSpace
             }
             else
             {
-                textLabel1.SetText(text);
+                textLabel1.SetText(countdownText);
                 textLabel2.SetText("");
             }
 
