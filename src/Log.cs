@@ -67,7 +67,7 @@ namespace LSystemSpace
             for (int i = 0; i < InnerElements.Count; i++)
             {
                 // Rows are 40 units apart, so index 2 sits at Y = 80.
-                InnerElements[i].pos.Y = i * 40;
+                InnerElements[i].pos.Y = i * LogMessage.HEIGHT;
             }
         }
 
