@@ -520,8 +520,8 @@ namespace LSystemSpace
 
             #region HUD
 
-            // List order is kept as given. The shared chatArea, log and popup are the same objects
-            // used on other screens, so their state persists across screen changes.
+            // The shared chatArea, log and popup are the same objects used on other screens, so
+            // their state persists across screen changes.
             HUD = new Screen(
                new List<UIObject>()
                 {
