@@ -447,15 +447,15 @@ namespace LSystemSpace
                                 }
                         }
 
-                        bool removedWorldTurret = false;
-                        int entityCount;
+                        bool removedBlackHole = false;
+                        int removedCount;
                         Entity entity;
 
                         // Destroyed entities are removed in a separate pass after every update, so
                         // no list is changed while it is being enumerated above.
                         foreach (List<Entity> list in entities)
                         {
-                            entityCount = 0;
+                            removedCount = 0;
 
                             for (int i = 0; i < list.Count; ++i)
                             {
@@ -463,7 +463,7 @@ namespace LSystemSpace
 
                                 if (entity != null && entity.destroyed)
                                 {
-                                    entityCount++;
+                                    removedCount++;
 
                                     // Removing by index and stepping i back keeps the next element
                                     // from being skipped.
@@ -496,16 +496,16 @@ namespace LSystemSpace
 
                             // Index 2 holds black holes; losing one changes the boosts of nearby
                             // structures.
-                            if (entityCount > 0)
+                            if (removedCount > 0)
                             {
                                 if (ReferenceEquals(list, players[0].entities[Entity.BLACK_HOLE]) || ReferenceEquals(list, players[1].entities[Entity.BLACK_HOLE]))
-                                    removedWorldTurret = true;
+                                    removedBlackHole = true;
                             }
                         }
 
                         //three types of boosts: safe zone, tech, command center
                         //since we destroyed some nearby, we need to update the boosts
-                        if (removedWorldTurret && !multiplayerMode)
+                        if (removedBlackHole && !multiplayerMode)
                         {
                             foreach (Player p in players)
                             {
@@ -1017,9 +1017,9 @@ namespace LSystemSpace
                                 // Squared pixel distance from the centre is compared with the
                                 // squared threshold, avoiding a square root; moving 200 pixels or
                                 // holding for 0.2 s opens the build menu.
-                                float mouseDistance = (float)(Math.Pow(mouseState.X - GraphicsDevice.PresentationParameters.BackBufferWidth / 2, 2) + Math.Pow(mouseState.Y - GraphicsDevice.PresentationParameters.BackBufferHeight / 2, 2));
+                                float mouseDistanceSq = (float)(Math.Pow(mouseState.X - GraphicsDevice.PresentationParameters.BackBufferWidth / 2, 2) + Math.Pow(mouseState.Y - GraphicsDevice.PresentationParameters.BackBufferHeight / 2, 2));
 
-                                if (timeMouseHeld > MOUSE_HOLD_TIME || mouseDistance > MOUSE_HOLD_DISTANCE * MOUSE_HOLD_DISTANCE)
+                                if (timeMouseHeld > MOUSE_HOLD_TIME || mouseDistanceSq > MOUSE_HOLD_DISTANCE * MOUSE_HOLD_DISTANCE)
                                     this.uiMode = UIMode.BuildMenu;
                             }
                         }
