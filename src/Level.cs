@@ -29,21 +29,20 @@ namespace LSystemSpace
 
         public int numTips;
         
-        // The parameter names are the ones Levels.cs passes by name; see the fields they fill.
-        public Level(int id, string levelName, int colour, bool rightWin, bool pitLoss, HeuristicAIplayer.Difficulty aiDifficulty, List<SpawnPosition> levelData, List<GameEvent> events, int tutLevel, float arrowLength, string songName, int tutSongID, float pitScale = 0)
+        public Level(int id, string levelName, int seed, bool isSkirmish, bool standardSpawns, HeuristicAIplayer.Difficulty aiDifficulty, List<SpawnPosition> levelData, List<GameEvent> events, int skybox, float colorShift, string songName, int numTips, float cameraAdjustment = 0)
         {
             this.number = id;
             this.name = levelName;
-            this.isSkirmish = rightWin;
-            this.standardSpawns = pitLoss;
+            this.isSkirmish = isSkirmish;
+            this.standardSpawns = standardSpawns;
             this.spawnPositions = levelData;
-            this.seed = colour;
+            this.seed = seed;
             this.eventList = events;
-            this.skybox = tutLevel;
-            this.colorShift = arrowLength;
+            this.skybox = skybox;
+            this.colorShift = colorShift;
             this.song = songName;
-            this.numTips = tutSongID;
-            this.cameraAdjustment = pitScale;
+            this.numTips = numTips;
+            this.cameraAdjustment = cameraAdjustment;
         }
 
         /// <summary>

@@ -64,9 +64,9 @@ namespace LSystemSpace
             level1 = new Level(
                 id: 1,
                 levelName: "Movement and Energy",
-                colour: 2131674212,
-                rightWin: false,
-                pitLoss: false,
+                seed: 2131674212,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -125,10 +125,10 @@ namespace LSystemSpace
                     
                     new KillObjective(1, 0, true, true)
                 },
-                tutLevel: 0,
-                arrowLength: 0.5f,
+                skybox: 0,
+                colorShift: 0.5f,
                 songName: "song1",
-                tutSongID: 6
+                numTips: 6
             );
             
             // This level opens with a large preset layout: side 0 near the start, many entries for
@@ -140,9 +140,9 @@ namespace LSystemSpace
             level14 = new Level(
                 id: 14,
                 levelName: "Culmination",
-                colour: 1480312882,
-                rightWin: false,
-                pitLoss: false,
+                seed: 1480312882,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -225,11 +225,11 @@ namespace LSystemSpace
                     new DelayEvent(300f),
                     new AIEvent(HeuristicAIplayer.Difficulty.Easy, false, new bool[5] {false, false, false, false, false}),
                 },
-                tutLevel: 1,
-                arrowLength: 0f,
+                skybox: 1,
+                colorShift: 0f,
                 songName: "song5",
-                tutSongID: 0,
-                pitScale: 0.25f
+                numTips: 0,
+                cameraAdjustment: 0.25f
             );
 
             // This level starts with only two structures for side 0 and gives side 0 less energy
@@ -239,9 +239,9 @@ namespace LSystemSpace
             level13 = new Level(
                 id: 13,
                 levelName: "Untouched",
-                colour: 2097298665,
-                rightWin: false,
-                pitLoss: false,
+                seed: 2097298665,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -259,10 +259,10 @@ namespace LSystemSpace
                     new DelayEvent(0.5f),
                     new InfoEvent("This level is very large. Instead of making a base, try scattering your Energy Nodes throughout the level.", 20f)
                 },
-                tutLevel: 3,
-                arrowLength: 0f,
+                skybox: 3,
+                colorShift: 0f,
                 songName: "song1",
-                tutSongID: 0
+                numTips: 0
             );
 
             // Each side starts with three structures of type 0 and equal energy of 150. The hint
@@ -271,9 +271,9 @@ namespace LSystemSpace
             level12 = new Level(
                 id: 12,
                 levelName: "Close Quarters",
-                colour: 2118669126,
-                rightWin: false,
-                pitLoss: false,
+                seed: 2118669126,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -296,10 +296,10 @@ namespace LSystemSpace
                     new DelayEvent(0.5f),
                     new InfoEvent("Your Energy Nodes are vulnerable to a Sentinel attack! Protect them with Sentinels of your own if you don't want to lose them!", 20f)
                 },
-                tutLevel: 2,
-                arrowLength: 0f,
+                skybox: 2,
+                colorShift: 0f,
                 songName: "song3",
-                tutSongID: 0
+                numTips: 0
             );
 
             // The long run of side -1 type 3 entries is what the hint describes as white Sentinels
@@ -309,9 +309,9 @@ namespace LSystemSpace
             level11 = new Level(
                 id: 11,
                 levelName: "Gridlock",
-                colour: 220234632,
-                rightWin: false,
-                pitLoss: false,
+                seed: 220234632,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -548,24 +548,24 @@ namespace LSystemSpace
                     new DelayEvent(0.5f),
                     new InfoEvent("The white Sentinels scattered throughout this area are hostile to both you and your enemy.\n\nYou will need to clear some space before you can attack the enemy base.", 20f)
                 },
-                tutLevel: 3,
-                arrowLength: 0f,
+                skybox: 3,
+                colorShift: 0f,
                 songName: "song4",
-                tutSongID: 0
+                numTips: 0
             );
 
             // Side 0 begins with a clustered base at one point, and several of those entries share
             // exactly the same position. Side 1 gets zero energy, and its type 1 structures appear
             // in pairs around the map, which matches the hint about attacks from all sides. The
             // index 4 setting of the AIEvent lasts for the 360-second delay and is then cleared by
-            // the final all-false AIEvent. The pitScale value is negative here, unlike every other
-            // level that sets it.
+            // the final all-false AIEvent. The cameraAdjustment value is negative here, unlike every
+            // other level that sets it.
             level10 = new Level(
                 id: 10,
                 levelName: "Onslaught",
-                colour: 755536468,
-                rightWin: false,
-                pitLoss: false,
+                seed: 755536468,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -615,11 +615,11 @@ namespace LSystemSpace
                     new DelayEvent(360f),
                     new AIEvent(HeuristicAIplayer.Difficulty.VeryEasy, false, new bool[5] {false, false, false, false, false}),
                 },
-                tutLevel: 0,
-                arrowLength: 0f,
+                skybox: 0,
+                colorShift: 0f,
                 songName: "song2",
-                tutSongID: 0,
-                pitScale: -0.5f
+                numTips: 0,
+                cameraAdjustment: -0.5f
             );
 
             // The thirty-plus side -1 entries of type 2 form the neutral Black Hole cluster that
@@ -629,9 +629,9 @@ namespace LSystemSpace
             level9 = new Level(
                 id: 9,
                 levelName: "Supermassive",
-                colour: 1581207305,
-                rightWin: false,
-                pitLoss: false,
+                seed: 1581207305,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -688,10 +688,10 @@ namespace LSystemSpace
                     new DelayEvent(10f),
                     new AIEvent(HeuristicAIplayer.Difficulty.Medium, false, new bool[5] {false, false, false, false, false}),
                 },
-                tutLevel: 0,
-                arrowLength: 0f,
+                skybox: 0,
+                colorShift: 0f,
                 songName: "song1",
-                tutSongID: 0
+                numTips: 0
             );
 
             // A symmetric duel with no hints. Each side starts with a type 3 and a type 0
@@ -700,9 +700,9 @@ namespace LSystemSpace
             level8 = new Level(
                 id: 8,
                 levelName: "Showdown",
-                colour: 940998459,
-                rightWin: false,
-                pitLoss: false,
+                seed: 940998459,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -722,10 +722,10 @@ namespace LSystemSpace
                     new SetEnergyEvent(150, 1),
                     new AIEvent(HeuristicAIplayer.Difficulty.Easy, false, new bool[5] {false, false, false, false, false}),
                 },
-                tutLevel: 2,
-                arrowLength: 0f,
+                skybox: 2,
+                colorShift: 0f,
                 songName: "song2",
-                tutSongID: 0
+                numTips: 0
             );
 
             // Side 0's type 0 structures are stacked at one point, and several of side 1's are
@@ -739,9 +739,9 @@ namespace LSystemSpace
             level7 = new Level(
                 id: 7,
                 levelName: "Missile Defence",
-                colour: 666314845,
-                rightWin: false,
-                pitLoss: false,
+                seed: 666314845,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -802,10 +802,10 @@ namespace LSystemSpace
                     new DelayEvent(2f),
                     new InfoEvent("Finish off the enemy.\n\nIt may be a good idea to build Energy Nodes in other locations as a safeguard against further Missile Launcher attacks.", 20f)
                 },
-                tutLevel: 3,
-                arrowLength: 0f,
+                skybox: 3,
+                colorShift: 0f,
                 songName: "song3",
-                tutSongID: 0
+                numTips: 0
             );
 
             // The camera briefly shows one position that matches a side-1 type 0 spawn listed
@@ -817,9 +817,9 @@ namespace LSystemSpace
             level6 = new Level(
                 id: 6,
                 levelName: "Deadlock",
-                colour: 2076207056,
-                rightWin: false,
-                pitLoss: false,
+                seed: 2076207056,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -947,10 +947,10 @@ namespace LSystemSpace
                     new DelayEvent(1f),
                     new InfoEvent("")
                 },
-                tutLevel: 0,
-                arrowLength: 0f,
+                skybox: 0,
+                colorShift: 0f,
                 songName: "song4",
-                tutSongID: 0
+                numTips: 0
             );
 
             // A minimal opener for this part of the campaign: a type 3 and a type 0 structure per
@@ -959,9 +959,9 @@ namespace LSystemSpace
             level5 = new Level(
                 id: 5,
                 levelName: "Hive",
-                colour: 663229693,
-                rightWin: false,
-                pitLoss: false,
+                seed: 663229693,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -981,11 +981,11 @@ namespace LSystemSpace
                     new AIEvent(HeuristicAIplayer.Difficulty.VeryEasy, false, new bool[5] {false, false, false, false, true}),
                     new InfoEvent("Destroy the enemy Energy Nodes.", 5f)
                 },
-                tutLevel: 2,
-                arrowLength: 0f,
+                skybox: 2,
+                colorShift: 0f,
                 songName: "song5",
-                tutSongID: 13,
-                pitScale: 0f
+                numTips: 13,
+                cameraAdjustment: 0f
             );
 
             // Only index 3, Sentinels, is unlocked at first, and the player's 40 starting energy
@@ -998,9 +998,9 @@ namespace LSystemSpace
             level4 = new Level(
                 id: 4,
                 levelName: "Sentinels",
-                colour: 627408403,
-                rightWin: false,
-                pitLoss: false,
+                seed: 627408403,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -1051,11 +1051,11 @@ namespace LSystemSpace
                     new InfoEvent("You can't destroy the Energy Node that is behind the enemy Sentinel using Sentinels alone. You will need to use Turrets here."),
                     new LockEvent(new bool[5] {false, false, true, false, true}),
                 },
-                tutLevel: 3,
-                arrowLength: 0f,
+                skybox: 3,
+                colorShift: 0f,
                 songName: "song3",
-                tutSongID: 13,
-                pitScale: 0f
+                numTips: 13,
+                cameraAdjustment: 0f
             );
 
             // Side 0 starts with 150 energy and must build three Energy Nodes, one BuildObjective
@@ -1064,9 +1064,9 @@ namespace LSystemSpace
             level3 = new Level(
                 id: 3,
                 levelName: "Parity",
-                colour: 398352450,
-                rightWin: false,
-                pitLoss: false,
+                seed: 398352450,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -1089,11 +1089,11 @@ namespace LSystemSpace
                     new DelayEvent(0.5f),
                     new InfoEvent("When you click to build, you build the currently selected structure type, shown at the top left.\n\nYou can change the currently selected type by building through the build menu, or by using the number keys.\n\nKeep building up income and destroy the enemy Energy Nodes.", 20f),
                 },
-                tutLevel: 2,
-                arrowLength: 0f,
+                skybox: 2,
+                colorShift: 0f,
                 songName: "song2",
-                tutSongID: 11,
-                pitScale: 0f
+                numTips: 11,
+                cameraAdjustment: 0f
             );
 
 
@@ -1106,9 +1106,9 @@ namespace LSystemSpace
             level2 = new Level(
                 id: 2,
                 levelName: "Singularity",
-                colour: 1052827782,
-                rightWin: false,
-                pitLoss: false,
+                seed: 1052827782,
+                isSkirmish: false,
+                standardSpawns: false,
                 aiDifficulty: HeuristicAIplayer.Difficulty.Easy,
                 levelData: new List<SpawnPosition>()
                 {
@@ -1193,11 +1193,11 @@ namespace LSystemSpace
 
                     new InfoEvent("The enemy has built a Black Hole of his own!\n\nFortunately, if enough turrets fire on a Black Hole, they can weaken it and overcome its gravitational pull.\n\nDestroy the remaining Energy Nodes.")
                 },
-                tutLevel: 2,
-                arrowLength: 0f,
+                skybox: 2,
+                colorShift: 0f,
                 songName: "song4",
-                tutSongID: 11,
-                pitScale: 0f
+                numTips: 11,
+                cameraAdjustment: 0f
             );
 
         }
