@@ -83,9 +83,9 @@ namespace LSystemSpace
                     new WaitForInputEvent(WaitForInputEvent.Input.Move),
                     new DelayEvent(5f),
                     new InfoEvent("Move to the target in the distance."),
-                    new MoveObjective(new Vector3(1664.448f, 382.7439f, 2637.076f), MoveObjective.MoveType.MoveTo, 10f),
+                    new MoveObjective(new Vector3(1664.448f, 382.7439f, 2637.076f), MoveObjective.MoveType.MoveTo, MoveObjective.MOVE_COMPLETE_DISTANCE),
                     new InfoEvent("$BOOST_CONTROLS"),
-                    new MoveObjective(new Vector3(743.0095f, -77.91116f, 130.4342f), MoveObjective.MoveType.MoveTo, 10f),
+                    new MoveObjective(new Vector3(743.0095f, -77.91116f, 130.4342f), MoveObjective.MoveType.MoveTo, MoveObjective.MOVE_COMPLETE_DISTANCE),
                     new InfoEvent("It's time to collect some energy. Hold down the left mouse button to access the build menu. Build an Energy Node."),
 
                     new LockEvent(new bool[5] {false, true, true, true, true}),
@@ -123,7 +123,7 @@ namespace LSystemSpace
                     new DelayEvent(1),
                     new InfoEvent("Because all structures regenerate, it takes more than one Turret to destroy them.\n\nFinish off the enemy."),
                     
-                    new KillObjective(1, 0, true, true)
+                    new KillObjective(Entity.TURRET, 0, true, true)
                 },
                 skybox: 0,
                 colorShift: 0.5f,
@@ -731,7 +731,7 @@ namespace LSystemSpace
             // Side 0's type 0 structures are stacked at one point, and several of side 1's are
             // stacked the same way. The script gates on a Sentinel build at one fixed target, with
             // only index 3 unlocked, before easing the locks. The SpawnEvent then places a side-1
-            // type 4 structure, and KillObjective(4, 1, ...) waits for that same type and side.
+            // type 4 structure, and the KillObjective waits for that same type and side.
             // Change the spawned type or side and the objective no longer matches anything.
             // SetEnergyEvent(0, 1) right after the spawn keeps side 1 at zero energy at that
             // point. The final AIEvent and LockEvent, both all false, run only after that kill, so
@@ -795,7 +795,7 @@ namespace LSystemSpace
                     new SetEnergyEvent(0, 1),
                     new DelayEvent(0.5f),
                     new InfoEvent("A Missile Launcher is targeting you!\n\nDestroy it before it activates!"),
-                    new KillObjective(4, 1, false, false),
+                    new KillObjective(Entity.MISSILE_TURRET, 1, false, false),
                     new AIEvent(HeuristicAIplayer.Difficulty.Easy, false, new bool[5] {false, false, false, false, false}),
                     new LockEvent(new bool[5] {false, false, false, false, false}),
                     new InfoEvent(""),
@@ -1045,7 +1045,7 @@ namespace LSystemSpace
                     new InfoEvent("Sentinels destroy all nearby enemy structures. Notice that the twine has changed colour to indicate the Sentinel's range.\n\nDestroy the enemy Energy Nodes using Sentinels."),
                     new MoveObjective(new Vector3(1123.897f, -78.60239f, 746.1064f), MoveObjective.MoveType.MoveToHidden, 170),
                     new InfoEvent("Make sure not to build in the enemy Sentinel's range.\n\nBy building just outside of the range, you can push it back."),
-                    new KillObjective(0, new Vector3(1118.79f, -107.6223f, 727.5559f)),
+                    new KillObjective(Entity.ENERGY_NODE, new Vector3(1118.79f, -107.6223f, 727.5559f)),
                     new InfoEvent(""),
                     new DelayEvent(1f),
                     new InfoEvent("You can't destroy the Energy Node that is behind the enemy Sentinel using Sentinels alone. You will need to use Turrets here."),
@@ -1170,7 +1170,7 @@ namespace LSystemSpace
                     new BuildObjective(Entity.TURRET),
                     new AIEvent(HeuristicAIplayer.Difficulty.VeryEasy, false, new bool[5] { true, false, false, true, true}),
                     new SetEnergyEvent(0, 1),
-                    new KillObjective(0, 1, false, false),
+                    new KillObjective(Entity.ENERGY_NODE, 1, false, false),
 
                     new InfoEvent(""),
                     new DelayEvent(0.5f),
