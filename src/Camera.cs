@@ -175,7 +175,7 @@ namespace LSystemSpace
                         // Sideways and vertical offsets of the avatar in the displaced camera's
                         // frame push the camera back so the avatar stays in view; vertical counts
                         // more (2.0 against 1.5).
-                        float gMomentum = (float)Math.Abs(avatarVecRelativeToDisplacedCam.X) * 1.5f;
+                        float gMomentum = Math.Abs(avatarVecRelativeToDisplacedCam.X) * 1.5f;
                         // A push only applies once the sideways offset passes the negated adjusted
                         // distance; below that it is zero.
                         if (gMomentum > -adjustedTargetDistance)
@@ -187,7 +187,7 @@ namespace LSystemSpace
                             gMomentum = 0.0f;
                         }
 
-                        float gNormal = (float)Math.Abs(avatarVecRelativeToDisplacedCam.Y) * 2.0f;
+                        float gNormal = Math.Abs(avatarVecRelativeToDisplacedCam.Y) * 2.0f;
                         if (gNormal > -adjustedTargetDistance)
                         {
                             gNormal += 1.5f * adjustedTargetDistance;
@@ -197,12 +197,12 @@ namespace LSystemSpace
                             gNormal = 0.0f;
                         }
 
-                        float gForce = (float)Math.Max(gMomentum, gNormal);
+                        float gForce = Math.Max(gMomentum, gNormal);
                         displacementFactor += gForce;
 
                         // The pushed-back distance is capped at the overview distance, so it never
                         // zooms past the full-level view.
-                        distance = Utility.interpolateF(distance, (float)Math.Min(this.targetDistance + displacementFactor, LSystemGame.instance.maxDistanceFromCenter * ZOOMED_OUT_MULTIPLIER), 0.99f, deltaT);
+                        distance = Utility.interpolateF(distance, Math.Min(this.targetDistance + displacementFactor, LSystemGame.instance.maxDistanceFromCenter * ZOOMED_OUT_MULTIPLIER), 0.99f, deltaT);
 
                         offset = Vector3.Transform(new Vector3(0, 0, distance), rotationMatrix);
                         pos = targetPos - offset * (VIEWING_ANGLE / Settings.Instance.FOV);

@@ -175,7 +175,7 @@ namespace LSystemSpace
                 float maxFromTargetPos = worldPos.Z + endCameraDistance * (70f / Settings.Instance.FOV);
 
                 // if we're 90 degrees to the target, add us to maxFromCenter, but ramp it up over 90 degrees. It should ramp down after 1.5 though due to some weirdness with this algorithm
-                float maxDistanceOnX = (float)Math.Abs(worldPos.X) * 1.5f;
+                float maxDistanceOnX = Math.Abs(worldPos.X) * 1.5f;
                 // The extra zoom is only used when the target is off to the side by more than its
                 // depth ahead of the camera.
                 if (maxDistanceOnX > -maxFromTargetPos)
@@ -183,18 +183,18 @@ namespace LSystemSpace
                 else
                     maxDistanceOnX = 0;
 
-                float maxDistanceOnY = (float)Math.Abs(worldPos.Y) * 2f;
+                float maxDistanceOnY = Math.Abs(worldPos.Y) * 2f;
                 if (maxDistanceOnY > -maxFromTargetPos)
                     maxDistanceOnY += maxFromTargetPos;
                 else
                     maxDistanceOnY = 0;
 
 
-                float amountToExtendFor = (float)Math.Max(maxDistanceOnX, maxDistanceOnY);
+                float amountToExtendFor = Math.Max(maxDistanceOnX, maxDistanceOnY);
 
                 // Capped at 1.75 times the level radius, which is the same framing as the map
                 // view.
-                LSystemGame.instance.camera.distance = startCameraDistance * (1f - fraction) + (float)Math.Min(endCameraDistance + amountToExtendFor, LSystemGame.instance.maxDistanceFromCenter * 1.75f) * fraction;
+                LSystemGame.instance.camera.distance = startCameraDistance * (1f - fraction) + Math.Min(endCameraDistance + amountToExtendFor, LSystemGame.instance.maxDistanceFromCenter * Camera.ZOOMED_OUT_MULTIPLIER) * fraction;
 
                 LSystemGame.instance.camera.targetDistance = LSystemGame.instance.camera.distance;
                 deltaPos = Vector3.Transform(new Vector3(0f, 0f, LSystemGame.instance.camera.distance), LSystemGame.instance.camera.rotationMatrix);
@@ -203,7 +203,7 @@ namespace LSystemSpace
             else
             {
                 LSystemGame.instance.camera.targetPos = LSystemGame.instance.centerOfMass * (fraction) + targetStartPos * (1f - fraction);
-                LSystemGame.instance.camera.distance = LSystemGame.instance.maxDistanceFromCenter * 1.75f * fraction + startCameraDistance * (1f - fraction);
+                LSystemGame.instance.camera.distance = LSystemGame.instance.maxDistanceFromCenter * Camera.ZOOMED_OUT_MULTIPLIER * fraction + startCameraDistance * (1f - fraction);
                 LSystemGame.instance.camera.targetDistance = LSystemGame.instance.camera.distance;
                 deltaPos = Vector3.Transform(new Vector3(0f, 0f, LSystemGame.instance.camera.distance), LSystemGame.instance.camera.rotationMatrix);
                 LSystemGame.instance.camera.pos = LSystemGame.instance.camera.targetPos - (deltaPos) * (70f / Settings.Instance.FOV);                
