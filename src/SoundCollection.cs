@@ -84,7 +84,7 @@ namespace LSystemSpace
 
                     if (healthVolume)
                     {
-                        if (entity.whichEntity == 5)
+                        if (entity.whichEntity == Entity.AVATAR)
                         {
                             volumes[i] = (entity as Avatar).warningAlpha;
                         }
@@ -102,7 +102,7 @@ namespace LSystemSpace
                     }
                     else if (opacityVolume)
                     {
-                        volumes[i] = (float)entity.vertex.Color.A / 255; ;
+                        volumes[i] = (float)entity.vertex.Color.A / 255;
                     }
                     return;
                 }
@@ -124,7 +124,7 @@ namespace LSystemSpace
                 distances[maxDistanceIndex] = distance;
                 closestEntities[maxDistanceIndex] = entity;
 
-                if (healthVolume && entity.whichEntity == 5)
+                if (healthVolume && entity.whichEntity == Entity.AVATAR)
                 {
                     volumes[maxDistanceIndex] = (entity as Avatar).warningAlpha;
                 }
@@ -141,7 +141,7 @@ namespace LSystemSpace
                 }
                 else if (opacityVolume)
                 {
-                    volumes[maxDistanceIndex] = (float)entity.vertex.Color.A / 255; ;
+                    volumes[maxDistanceIndex] = (float)entity.vertex.Color.A / 255;
                 }
             }
         }
