@@ -212,7 +212,7 @@ namespace LSystemSpace
                     // Zero until the camera is 40 units out, then grows linearly; e.g. with
                     // maxDistanceFromCenter 100 and distance 115 the ratio is 75/135, about 0.56.
                     // It is not clamped above 1.
-                    music.SetVariable("MapRatio", Math.Max(0f, dist - 40f) / (LSystemGame.instance.maxDistanceFromCenter * 1.75f - 40f));
+                    music.SetVariable("MapRatio", Math.Max(0f, dist - Camera.MAX_DISTANCE) / (LSystemGame.instance.maxDistanceFromCenter * Camera.ZOOMED_OUT_MULTIPLIER - Camera.MAX_DISTANCE));
                 }
                 else
                 {
