@@ -12,7 +12,7 @@ namespace LSystemSpace
         public ObjectiveTarget(Vector3 position)
             : base(new VertexPoint(position, Color.White, 0.0f), null)
         {
-            this.whichEntity = 8;
+            this.whichEntity = EFFECT;
             // Registration in the constructor means every target built gets an indicator.
             OnScreenIndicatorManager.instance.Add(new OnScreenIndicator(this), true);
         }

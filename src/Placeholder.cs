@@ -9,11 +9,11 @@ namespace LSystemSpace
         private int turnCreated;
         
         public Placeholder(Vector3 pos, int whichEntity, Player owner)
-            :base(new VertexPoint(pos, Color.White, 1), 1, whichEntity == 2 ? 4 : 1, 1, 1, owner, true)
+            :base(new VertexPoint(pos, Color.White, 1), 1, whichEntity == BLACK_HOLE ? 4 : 1, 1, 1, owner, true)
         {
             // The type is overwritten after construction, so the whichEntity argument only affects
-            // the health passed to base.
-            this.whichEntity = 8;
+            // the build radius passed to base.
+            this.whichEntity = EFFECT;
             turnCreated = NetworkManager.Instance.currentTurn;
         }
 
