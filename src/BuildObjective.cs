@@ -83,13 +83,13 @@ namespace LSystemSpace
             // Entities that existed before the objective began are ignored, so only new builds
             // count.
             builtEntities = new List<Entity>(LSystemGame.instance.players[0].entities[whichEntity]);
-            ObjectiveTarget obj;
+            ObjectiveTarget target;
             // With buildAnywhere this is the empty default list, so no markers are added.
             foreach (Vector3 loc in locations)
             {
-                obj = new ObjectiveTarget(loc);
-                targets.Add(obj);
-                LSystemGame.instance.effects.Add(obj);
+                target = new ObjectiveTarget(loc);
+                targets.Add(target);
+                LSystemGame.instance.effects.Add(target);
             }
             infoStringIndex = 0;
         }
