@@ -63,9 +63,9 @@ namespace LSystemSpace
 
                 // The images are framed for a 2.35:1 ratio; narrower screens shrink them to keep
                 // the full width in view.
-                if (aspectRatio < 2.35f)
+                if (aspectRatio < Cinematic.ASPECT_RATIO)
                 {
-                    size *= aspectRatio / 2.35f;
+                    size *= aspectRatio / Cinematic.ASPECT_RATIO;
                 }
 
                 size *= 543.0f / 320.0f - 3.0f / 8.0f; // first number is numerator of the backbuffer width unitless value, second denominator, third is the diff from the backbuffer width to account for the missing black bar
@@ -74,8 +74,8 @@ namespace LSystemSpace
             pos = -(startPan * (1.0f - portionTime) + endPan * portionTime);
             // The pan is scaled by the same aspect ratio as the size so the offsets stay in the
             // image's frame.
-            if (aspectRatio < 2.35f)
-                pos *= aspectRatio / 2.35f;
+            if (aspectRatio < Cinematic.ASPECT_RATIO)
+                pos *= aspectRatio / Cinematic.ASPECT_RATIO;
 
             base.Update(deltaT);
         }
