@@ -41,7 +41,7 @@ namespace LSystemSpace
             currentSpawnIndex = 0;
             // The first spawn comes 3 s in, matching TRANSITION_TIME, so it lands when the camera
             // reaches the first stop.
-            timeUntilSpawn = 3f;
+            timeUntilSpawn = TRANSITION_TIME;
 
             if (!doCameraTransition)
             {
