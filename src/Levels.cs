@@ -1129,7 +1129,7 @@ namespace LSystemSpace
                     new ShowLocationsEvent(new List<Vector3>()
                     {
                         new Vector3(326.4516f, -865.6801f, 945.1292f)
-                    }, 1.5f, 3f, true, false),
+                    }, ShowLocationsEvent.WAIT_TIME, ShowLocationsEvent.TRANSITION_TIME, true, false),
 
                     new SpawnEvent(new List<SpawnPosition>
                     {
