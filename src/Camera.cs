@@ -305,7 +305,7 @@ namespace LSystemSpace
             this.yaw = (float)((yaw + deltaYaw) % (2 * Math.PI));
             // Pitch is clamped just short of plus and minus 90 degrees so the view never flips
             // past straight up or down.
-            this.pitch = (float)Math.Min(1.5324842212633139, Math.Max(-1.5324842212633139, (double)(pitch + deltaPitch)));
+            this.pitch = (float)Math.Min(1.5324842212633139, Math.Max(-1.5324842212633139, pitch + deltaPitch));
 
             if (!mouseLook)
             {

@@ -35,8 +35,8 @@ namespace LSystemSpace
 
         public override void Update(float deltaT)
         {
-            float width = (float)LSystemGame.instance.GraphicsDevice.PresentationParameters.BackBufferWidth;
-            float height = (float)LSystemGame.instance.GraphicsDevice.PresentationParameters.BackBufferHeight;
+            float width = LSystemGame.instance.GraphicsDevice.PresentationParameters.BackBufferWidth;
+            float height = LSystemGame.instance.GraphicsDevice.PresentationParameters.BackBufferHeight;
             float aspectRatio = width / height;
 
             float portionTime = timeSinceStart / duration;

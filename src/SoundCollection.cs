@@ -196,7 +196,7 @@ namespace LSystemSpace
 
                     if (useScale)
                     {
-                        sounds[i].SetVariable("Note", (float)closestEntities[i].note);
+                        sounds[i].SetVariable("Note", closestEntities[i].note);
                     }
 
                     if (healthVolume || opacityVolume)
