@@ -14,8 +14,7 @@ namespace LSystemSpace
 
         public AvatarBlinkEffect() : base(new VertexPoint(Vector3.Zero, Color.White, 0f), null)
         {
-            // whichEntity 8 is shared with Vortex.
-            whichEntity = 8;
+            whichEntity = EFFECT;
 
             vertices = new VertexPoint[4];
             alertVertices = new VertexPoint[4];

@@ -10,8 +10,8 @@ using Microsoft.Xna.Framework.Media;
 namespace LSystemSpace
 {
     /// <summary>
-    /// whichEntity 2 matches the index used for BuildRadii[2] and the 2 passed to the base
-    /// constructor. Keep all three in step.
+    /// Pulls plain shots toward it and absorbs them (Projectile); entities within its safe range
+    /// count as protected (StrongEntity.checkIfSafe).
     /// </summary>
     public class BlackHole : StrongEntity
     {
@@ -23,9 +23,9 @@ namespace LSystemSpace
         public bool hasBeenHit = false;
 
         public BlackHole(Vector3 position, Player owner, bool fullHealth)
-            : base(new VertexPoint(position, Color.White, 10f), 2.5f, Entity.BuildRadii[2], 60f, 2, owner, fullHealth)
+            : base(new VertexPoint(position, Color.White, 10f), 2.5f, Entity.BuildRadii[BLACK_HOLE], 60f, 2, owner, fullHealth)
         {
-            whichEntity = 2;
+            whichEntity = BLACK_HOLE;
 
             constantSound = SoundManager.Instance.blackHoleSounds;
             emitsSound = true;

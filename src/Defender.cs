@@ -49,7 +49,7 @@ namespace LSystemSpace
             bool fullHealth) : base(
             new VertexPoint(position, color, 5.0f),
             2.25f,
-            Entity.BuildRadii[3],
+            Entity.BuildRadii[DEFENDER],
             15,
             1,
             owner,
@@ -57,7 +57,7 @@ namespace LSystemSpace
         {
             this.potentialTargets = PotentialTargets;
             this.targets = new List<StrongEntity>();
-            this.whichEntity = 3;
+            this.whichEntity = DEFENDER;
             emitsSound = true;
 
             constantSound = SoundManager.Instance.energyNodeSounds;
@@ -130,7 +130,7 @@ namespace LSystemSpace
                         }
                         else 
                         {
-                            // First phase: if the targets include every entity of type 0 its owner
+                            // First phase: if the targets include every energy node its owner
                             // still has, the shot would end the game, so the game-over sequence
                             // starts in place of the normal shot.
                             int numNotDestroyed = 0;
@@ -138,14 +138,14 @@ namespace LSystemSpace
                             Player player = null;
                             foreach (StrongEntity target in targets)
                             {
-                                if (target.whichEntity == 0)
+                                if (target.whichEntity == ENERGY_NODE)
                                 {
                                     numNotDestroyed++;
                                     player = target.owner;
                                     destroyed = target;
                                 }
                             }
-                            if (player != null && numNotDestroyed >= player.entities[0].Count && !LSystemGame.instance.gameOver)
+                            if (player != null && numNotDestroyed >= player.entities[ENERGY_NODE].Count && !LSystemGame.instance.gameOver)
                             {
                                 // The delay grows with the distance to the last counted entity.
                                 LSystemGame.instance.GameOver(destroyed, true, 7.5f + BUILD_TEST_OFFSET * Vector3.Distance(Position, destroyed.Position));
@@ -211,7 +211,7 @@ namespace LSystemSpace
                                 {
                                     if (player != owner)
                                     {
-                                        foreach (Entity f in player.entities[3])
+                                        foreach (Entity f in player.entities[DEFENDER])
                                         {
                                             Defender d = f as Defender;
                                             // An enemy defender strictly closer to the entity
@@ -244,7 +244,7 @@ namespace LSystemSpace
                             {
                                 if (player != owner) 
                                 {
-                                    foreach (Entity f in player.entities[3]) 
+                                    foreach (Entity f in player.entities[DEFENDER]) 
                                     {
                                         Defender d = f as Defender;
                                         if (!d.destroyed && d.isBuilt && d.fDistanceSquared(e) < dSq) 
@@ -280,7 +280,7 @@ namespace LSystemSpace
             {
                 if (player != owner) 
                 {
-                    foreach (Entity f in player.entities[3]) 
+                    foreach (Entity f in player.entities[DEFENDER]) 
                     {
                         Defender d = f as Defender;
                         d.updateTargets();
@@ -313,7 +313,7 @@ namespace LSystemSpace
             {
                 if (player != owner)
                 {
-                    foreach (Entity f in player.entities[3])
+                    foreach (Entity f in player.entities[DEFENDER])
                     {
                         Defender d = f as Defender;
                         d.updateTargets();
@@ -321,7 +321,7 @@ namespace LSystemSpace
                 }
                 else
                 {
-                    for (int i = 0; i < 5; i++)
+                    for (int i = 0; i < ENTITY_BUILDABLE_MAX; i++)
                     {
                         foreach (Entity f in player.entities[i])
                         {

@@ -24,9 +24,9 @@ namespace LSystemSpace
 
         public override void Update(float deltaT)
         {
-            // Type 5 always uses float physics, even in multiplayer; every other type switches to
+            // The avatar always uses float physics, even in multiplayer; every other type switches to
             // the fixed-point path so networked peers stay in step.
-            if (whichEntity == 5 || !LSystemGame.instance.multiplayerMode)
+            if (whichEntity == AVATAR || !LSystemGame.instance.multiplayerMode)
             {
                 Vector3 newVelocity = velocity + acceleration * deltaT;
                 // Uses the old velocity, so the new one must be assigned only after the position.

@@ -77,7 +77,7 @@ namespace LSystemSpace
                 fInitialTargetDirection = fDirection(target);
             }
 
-            whichEntity = 6;
+            whichEntity = PROJECTILE;
         }
 
         public override void Update(float deltaT)
@@ -173,9 +173,9 @@ namespace LSystemSpace
                 {
                     if (!isMissile)
                     {
-                        // The final hit on an owner's last type 0 entity pushes its health below
+                        // The final hit on an owner's last energy node pushes its health below
                         // zero by twice the damage, but the projectile is not destroyed.
-                        if (target.health < damage && target.owner.entities[0].Count == 1)
+                        if (target.health < damage && target.owner.entities[ENERGY_NODE].Count == 1)
                         {
                             if (!LSystemGame.instance.multiplayerMode)
                             {
@@ -389,7 +389,7 @@ namespace LSystemSpace
 
             foreach (Player player in LSystemGame.instance.players)
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < ENTITY_BUILDABLE_MAX; i++)
                 {
                     foreach (Entity entity in player.entities[i])
                     {

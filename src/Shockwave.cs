@@ -30,8 +30,8 @@ namespace LSystemSpace
             this.lifetimeFraction = 1.0f;
             this.defender = defender;
 
-            // Tag identifying this entity as a shockwave.
-            whichEntity = 8;
+            // Tag identifying this entity as an effect.
+            whichEntity = EFFECT;
 
             // Corner order suits a two-triangle strip: (0,0),(1,0),(0,1),(1,1).
             Vector2[] texCoords = new Vector2[]
@@ -114,7 +114,7 @@ namespace LSystemSpace
                 bool defenderFound = false;
                 foreach (Player p in LSystemGame.instance.players)
                 {
-                    if (p.entities[3].Contains(defender))
+                    if (p.entities[DEFENDER].Contains(defender))
                     {
                         defenderFound = true;
                         break;

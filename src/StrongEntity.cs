@@ -286,7 +286,7 @@ namespace LSystemSpace
             {
                 // Scans the first five entity lists of every player; a non-StrongEntity in them
                 // would throw in the cast.
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < ENTITY_BUILDABLE_MAX; i++)
                 {
                     foreach (StrongEntity e in p.entities[i])
                     {
@@ -315,11 +315,11 @@ namespace LSystemSpace
         //count how many protecting entities of any player are within range of this entity
         public void checkIfSafe()
         {
-            // Counts entities in list 2 of every player, friendly or not, within 37.5 units.
+            // Counts black holes of every player, friendly or not, within 37.5 units.
             numTimesProtected = 0;
             foreach (Player p in LSystemGame.instance.players)
             {
-                foreach (StrongEntity e in p.entities[2])
+                foreach (StrongEntity e in p.entities[BLACK_HOLE])
                 {
                     if (distanceSquared(e) < 37.5f * 37.5f)
                     {
@@ -337,12 +337,12 @@ namespace LSystemSpace
                 closestFriendlyDefender = 0;
                 return;
             }
-            // Holds a squared distance; MaxValue means no live defender in list 3.
+            // Holds a squared distance; MaxValue means no live defender.
             closestFriendlyDefender = Single.MaxValue;
             if (owner == null)
                 return;
             float dist;
-            foreach (StrongEntity e in owner.entities[3])
+            foreach (StrongEntity e in owner.entities[DEFENDER])
             {
                 if (!e.destroyed)
                 {

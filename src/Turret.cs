@@ -30,9 +30,9 @@ namespace LSystemSpace
         SoundCollection projectileSound;
 
         public Turret(Vector3 position, Color color, List<List<Entity>> potentialTargets, List<Entity> projectileList, List<List<Entity>> attractors, Player owner, bool isMissileTurret, bool fullHealth)
-            : base(new VertexPoint(position, color, 1.5f), 1.4f, BuildRadii[1], 20f, 1f, owner, fullHealth)
+            : base(new VertexPoint(position, color, 1.5f), 1.4f, BuildRadii[TURRET], 20f, 1f, owner, fullHealth)
         {
-            whichEntity = 1;
+            whichEntity = TURRET;
             this.potentialTargets = potentialTargets;
             this.projectileList = projectileList;
             this.attractors = attractors;
@@ -48,7 +48,7 @@ namespace LSystemSpace
                 firingRate = 600f / 130f;
                 // Same 120/130 ratio times five, matching the float rate of 600/130.
                 fFiringRate = (FInt.Create(120) / FInt.Create(130)) * 5;
-                whichEntity = 4;
+                whichEntity = MISSILE_TURRET;
                 vertex.size = 4;
                 vortex = new Vortex(Position, 10, 120f / 130f, owner.color);
                 LSystemGame.instance.effects.Add(vortex);

@@ -15,7 +15,7 @@ namespace LSystemSpace
         public Vortex(Vector3 position, float size, float lifetime, Color color)
             : base(new VertexPoint(position, Color.White, 0f), null)
         {
-            whichEntity = 8;
+            whichEntity = EFFECT;
 
             if (particles == null)
             {
