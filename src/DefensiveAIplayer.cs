@@ -52,22 +52,22 @@ namespace LSystemSpace
             // New orders are only planned once the whole previous batch has been built.
             if (this.entitiesToBuild.Count != 0)
                 return;
-            foreach (StrongEntity entity in this.entities[0])
+            foreach (StrongEntity entity in this.entities[Entity.ENERGY_NODE])
             {
-                // A structure gets an entity of kind 2 at its position when it has been targeted
+                // A structure gets a black hole at its position when it has been targeted
                 // more than once and more than three times its protection count. With one
                 // protection, it needs 4 targetings.
                 if (entity.numTimesTargeted > 1 && entity.numTimesTargeted > entity.numTimesProtected * 3)
                 {
-                    this.entitiesToBuild.Enqueue(2);
+                    this.entitiesToBuild.Enqueue(Entity.BLACK_HOLE);
                     this.positionsToBuild.Enqueue(entity.Position);
                 }
             }
-            foreach (StrongEntity entity in this.entities[3])
+            foreach (StrongEntity entity in this.entities[Entity.DEFENDER])
             {
                 if (entity.numTimesTargeted > 1 && entity.numTimesTargeted > entity.numTimesProtected * 3)
                 {
-                    this.entitiesToBuild.Enqueue(2);
+                    this.entitiesToBuild.Enqueue(Entity.BLACK_HOLE);
                     this.positionsToBuild.Enqueue(entity.Position);
                 }
             }

@@ -64,7 +64,7 @@ namespace LSystemSpace
         /// <summary>
         /// Indexed by entity type; a true entry means the type is never built.
         /// </summary>
-        public bool[] lockedItems = new bool[5]; 
+        public bool[] lockedItems = new bool[Entity.ENTITY_BUILDABLE_MAX]; 
         public bool shouldBuildAggressiveDefenders = true;
         private bool shouldProtectMissileLaunchers = false;
         private float timeSinceStart = 0;
@@ -201,7 +201,7 @@ namespace LSystemSpace
                     // choice anywhere on the segment.
                     choice.pos = edge[0] * bias + edge[1] * (1 - bias);
                     
-                    choice.toBuild = r.Next(5);
+                    choice.toBuild = r.Next(Entity.ENTITY_BUILDABLE_MAX);
                     choice.protect = false;
                     choice = this.getScore(choice);
 
@@ -230,8 +230,8 @@ namespace LSystemSpace
                 float totalCost = Entity.costs[bestChoice.toBuild] * bestChoice.numToBuild;
                 if (bestChoice.protect)
                 {
-                    // Protection adds two entities of type 3 to the cost.
-                    totalCost += Entity.costs[3] * 2;
+                    // Protection adds two defenders to the cost.
+                    totalCost += Entity.costs[Entity.DEFENDER] * 2;
                 }
                 // Commits only with a full buffer, enough energy and the type unlocked; otherwise
                 // sampling continues.
@@ -244,9 +244,9 @@ namespace LSystemSpace
                     }
                     if (bestChoice.protect)
                     {
-                        this.entitiesToBuild.Enqueue(3);
+                        this.entitiesToBuild.Enqueue(Entity.DEFENDER);
                         this.positionsToBuild.Enqueue(bestChoice.pos);
-                        this.entitiesToBuild.Enqueue(3);
+                        this.entitiesToBuild.Enqueue(Entity.DEFENDER);
                         this.positionsToBuild.Enqueue(bestChoice.pos);
                     }
                     // Clearing the buffer forces 4000 fresh samples before the next plan.
@@ -280,7 +280,7 @@ namespace LSystemSpace
             {
                 foreach (Player p in LSystemGame.instance.players)
                 {
-                    for (int i = 0; i < 5; i++)
+                    for (int i = 0; i < Entity.ENTITY_BUILDABLE_MAX; i++)
                     {
                         foreach (Entity e in p.entities[i])
                         {
@@ -299,19 +299,19 @@ namespace LSystemSpace
             }
             switch (testChoice.toBuild)
             {
-                case 0:
-                    if (entities[0].Count < maxEnergyNodes)
+                case Entity.ENERGY_NODE:
+                    if (entities[Entity.ENERGY_NODE].Count < maxEnergyNodes)
                     {
                         // Example: with 3 nodes the score is (3+1)/2*15 = 30; the ratio falls as
                         // the count grows.
-                        testChoice.score = (entities[0].Count + 1) / (float)Math.Max(1, entities[0].Count - 1) * 15.0f;
+                        testChoice.score = (entities[Entity.ENERGY_NODE].Count + 1) / (float)Math.Max(1, entities[Entity.ENERGY_NODE].Count - 1) * 15.0f;
                     }
                     else
                     {
                         testChoice.score -= 1;
                     }
                     break;
-                case 1:
+                case Entity.TURRET:
                     {
                         // Turrets default to a pair; the protection counts of the nearest target
                         // can reduce this to one.
@@ -334,7 +334,7 @@ namespace LSystemSpace
 
                         if (closest != null)
                         {
-                            if (closest.whichEntity == 4)
+                            if (closest.whichEntity == Entity.MISSILE_TURRET)
                             {
                                 testChoice.score += 5;
                             }
@@ -379,14 +379,14 @@ namespace LSystemSpace
 
             // Non-shield choices are penalised for lying inside enemy turret reach, unless turret
             // splitting applies.
-            if (testChoice.toBuild != 2)
+            if (testChoice.toBuild != Entity.BLACK_HOLE)
             {
                 foreach (Player p in LSystemGame.instance.players)
                 {
                     if (p == this) { continue; }
                     int numClose = 0;
                     float closestDist = 100000000f;
-                    foreach (Entity e in p.entities[1])
+                    foreach (Entity e in p.entities[Entity.TURRET])
                     {
                         float dist = Vector3.DistanceSquared(testChoice.pos, e.Position);
 
@@ -404,7 +404,7 @@ namespace LSystemSpace
                     }
                     if (numClose >= 1)
                     {
-                        if (numClose == 1 && p.entities[1].Count > 1 && shouldSplitTurrets && closestDist < 2500)
+                        if (numClose == 1 && p.entities[Entity.TURRET].Count > 1 && shouldSplitTurrets && closestDist < 2500)
                         {
                             testChoice.score += 1.0f;
                         }
@@ -428,9 +428,9 @@ namespace LSystemSpace
                 int numCloseEnemyShield = 0;
                 foreach (Player p in LSystemGame.instance.players)
                 {
-                    for (int i = 0; i < 5; i++)
+                    for (int i = 0; i < Entity.ENTITY_BUILDABLE_MAX; i++)
                     {
-                        if (i != 2)
+                        if (i != Entity.BLACK_HOLE)
                         {
                             foreach (Entity e in p.entities[i])
                             {
@@ -446,7 +446,7 @@ namespace LSystemSpace
                                             numCloseEnemyShield = 1;
                                         }
                                         numClose++;
-                                        if (e.whichEntity == 4 && ((StrongEntity)e).numTimesProtected * 3 < ((StrongEntity)e).numTimesTargeted)
+                                        if (e.whichEntity == Entity.MISSILE_TURRET && ((StrongEntity)e).numTimesProtected * 3 < ((StrongEntity)e).numTimesTargeted)
                                         {
                                             numCloseEnemyShield = 1;
                                             numClose += 1000;
@@ -470,13 +470,13 @@ namespace LSystemSpace
                 }
             }
 
-            // Nearest own built entity of type 3 and nearest enemy one, both as squared distances.
-            int numTurretsClose = 0;
+            // Nearest own built defender and nearest enemy one, both as squared distances.
+            int numDefendersClose = 0;
             float closestAttack = float.MaxValue;
             float closestAttackEnemy = float.MaxValue;
             foreach (Player p in LSystemGame.instance.players)
             {
-                foreach (Entity e in p.entities[3])
+                foreach (Entity e in p.entities[Entity.DEFENDER])
                 {
                     float dist = Vector3.DistanceSquared(testChoice.pos, e.Position);
                     if (p == this)
@@ -498,18 +498,18 @@ namespace LSystemSpace
 
             foreach (Player p in LSystemGame.instance.players)
             {
-                foreach (Entity e in p.entities[3])
+                foreach (Entity e in p.entities[Entity.DEFENDER])
                 {
                     float dist = Vector3.DistanceSquared(testChoice.pos, e.Position);
                     if (p == this)
                     {
                         if (dist < 120 * 120 && dist < closestAttackEnemy)
                         {
-                            numTurretsClose++;
-                            if (numTurretsClose <= 2 && testChoice.toBuild!=1 && testChoice.toBuild!=3)
+                            numDefendersClose++;
+                            if (numDefendersClose <= 2 && testChoice.toBuild!=Entity.TURRET && testChoice.toBuild!=Entity.DEFENDER)
                             {                                
                                 testChoice.score += .5f;
-                                if (testChoice.toBuild == 4)
+                                if (testChoice.toBuild == Entity.MISSILE_TURRET)
                                 {
                                     testChoice.score += .5f;
                                 }
@@ -518,7 +518,7 @@ namespace LSystemSpace
                     }
                     else
                     {
-                        // The site is rejected when an enemy type-3 entity lies within 120 times
+                        // The site is rejected when an enemy defender lies within 120 times
                         // the precision and nearer than any of ours.
                         if (dist < 120*defenderPrecision * (120 * defenderPrecision) && dist < closestAttack)
                         {
@@ -528,9 +528,9 @@ namespace LSystemSpace
                     }
                 }
             }
-            if (testChoice.toBuild == 4)
+            if (testChoice.toBuild == Entity.MISSILE_TURRET)
             {
-                if (entities[4].Count == 0)
+                if (entities[Entity.MISSILE_TURRET].Count == 0)
                 {
                     Entity closest = null;
                     float closestDist = 100000000f;
@@ -558,21 +558,21 @@ namespace LSystemSpace
                         }
                     }
                 }
-                // With fewer than three own type-3 entities nearby, a type-4 build also queues two
-                // protectors.
-                if (numTurretsClose < 3 && shouldProtectMissileLaunchers)
+                // With fewer than three own defenders nearby, a missile launcher build also queues
+                // two protectors.
+                if (numDefendersClose < 3 && shouldProtectMissileLaunchers)
                 {
                     testChoice.protect = true;
                 }
             }
 
-            if (testChoice.toBuild == 3)
+            if (testChoice.toBuild == Entity.DEFENDER)
             {
-                bool closeToShield = false;
+                bool closeToDefender = false;
                 float closestOtherEntity = 0;
                 foreach (Player p in LSystemGame.instance.players)
                 {
-                    for (int i = 0; i < 5; i++)
+                    for (int i = 0; i < Entity.ENTITY_BUILDABLE_MAX; i++)
                     {
                         foreach (Entity e in p.entities[i])
                         {
@@ -582,11 +582,11 @@ namespace LSystemSpace
 
                                 if (dist < 120 * 120)
                                 {
-                                    if (i == 3)
+                                    if (i == Entity.DEFENDER)
                                     {
-                                        closeToShield = true;
+                                        closeToDefender = true;
                                     }
-                                    else if(i==0)
+                                    else if(i==Entity.ENERGY_NODE)
                                     {
                                         closestOtherEntity += .75f;
                                     }
@@ -619,9 +619,9 @@ namespace LSystemSpace
                     }
                 }
 
-                // Credit for nearby own entities applies only when no own type-3 entity is within
+                // Credit for nearby own entities applies only when no own defender is within
                 // 120 units.
-                if (!closeToShield)
+                if (!closeToDefender)
                 {
                     testChoice.score += closestOtherEntity;
                 }
@@ -629,7 +629,7 @@ namespace LSystemSpace
 
             // Cost is weighed against energy nodes, 1 to 12; more nodes make costly builds score
             // better.
-            testChoice.score -= Entity.costs[testChoice.toBuild] * testChoice.numToBuild / (50f*Math.Max(1, Math.Min(12, entities[0].Count)));
+            testChoice.score -= Entity.costs[testChoice.toBuild] * testChoice.numToBuild / (50f*Math.Max(1, Math.Min(12, entities[Entity.ENERGY_NODE].Count)));
 
             return testChoice;
         }
