@@ -148,7 +148,7 @@ namespace LSystemSpace
                             if (player != null && numNotDestroyed >= player.entities[ENERGY_NODE].Count && !LSystemGame.instance.gameOver)
                             {
                                 // The delay grows with the distance to the last counted entity.
-                                LSystemGame.instance.GameOver(destroyed, true, 7.5f + BUILD_TEST_OFFSET * Vector3.Distance(Position, destroyed.Position));
+                                LSystemGame.instance.GameOver(destroyed, true, 7.5f + 1.5f * Vector3.Distance(Position, destroyed.Position));
                             }
                             else if (!LSystemGame.instance.justHadGameOver)
                             {

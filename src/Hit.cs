@@ -35,11 +35,11 @@ namespace LSystemSpace
                 vertices[i] = new VertexPoint(Vector3.Zero, Color.White, 0);
                 // The quad is sized from the target's radius, with turrets enlarged by one more
                 // factor.
-                vertices[i].size = entity.radius * BUILD_TEST_OFFSET;
+                vertices[i].size = entity.radius * 1.5f;
                 vertices[i].Color = Color.White;
                 if (entity is Turret)
                 {
-                    vertices[i].size *= BUILD_TEST_OFFSET;
+                    vertices[i].size *= 1.5f;
                 }
                 vertices[i].Texcoord = texCoords[i];
             }

@@ -68,7 +68,7 @@ namespace LSystemSpace
             if (isMissile) 
             {
                 // Missiles scale damage by 100: 0.923 * 100 ≈ 92.3.
-                damage *= aoeDamageRadius;
+                damage *= 100;
                 fDamage *= FInt.Create(100);
                 vertex.size = 9;
                 // The launch direction is stored so an overshoot past the target can be detected
@@ -318,11 +318,11 @@ namespace LSystemSpace
                     }
                 }
 
-                // Once its target is gone a plain shot fades out over BUILD_TEST_OFFSET seconds
+                // Once its target is gone a plain shot fades out over 1.5 seconds
                 // and then removes itself.
                 if (target.destroyed && !isMissile)
                 {
-                    vertex.Color.A = (byte)Math.Max(vertex.Color.A - deltaT * 255 / BUILD_TEST_OFFSET, 0);
+                    vertex.Color.A = (byte)Math.Max(vertex.Color.A - deltaT * 255 / 1.5f, 0);
 
                     if (vertex.Color.A == 0)
                     {
@@ -385,7 +385,7 @@ namespace LSystemSpace
             }
 
             // The explosion effect is drawn four times the damage radius.
-            LSystemGame.instance.effects.Add(new Explosion(Position, aoeDamageRadius * 4, BUILD_TEST_OFFSET, velocity));
+            LSystemGame.instance.effects.Add(new Explosion(Position, aoeDamageRadius * 4, 1.5f, velocity));
 
             foreach (Player player in LSystemGame.instance.players)
             {

@@ -274,7 +274,7 @@ namespace LSystemSpace
                 }
             }
             // The explosion is added even after game over; only the sound is suppressed.
-            LSystemGame.instance.effects.Add(new Explosion(Position, 100, BUILD_TEST_OFFSET, explosionBiasVelocity));
+            LSystemGame.instance.effects.Add(new Explosion(Position, 100, 1.5f, explosionBiasVelocity));
             
             OnDestroyed();
         }
