@@ -86,7 +86,7 @@ namespace LSystemSpace
 
             // The value is clamped at 0 so a frame that overshoots the lifetime gives no negative
             // size or alpha.
-            lifetimeFraction = (float)Math.Max(0, lifetime / initalLifetime);
+            lifetimeFraction = Math.Max(0, lifetime / initalLifetime);
 
             for (int i = 0; i < vertices.Length; i++)
             {

@@ -37,7 +37,7 @@ namespace LSystemSpace
             if (this.entitiesToBuild.Count <= 0 || !this.canBuildEntity(this.entitiesToBuild.Peek()))
                 return;
             this.timeUntilReaction -= deltaT;
-            if ((double)this.timeUntilReaction > 0.0)
+            if (this.timeUntilReaction > 0f)
                 return;
             // Both queues are always enqueued and dequeued together, so each entity kind stays
             // paired with its position.

@@ -196,7 +196,7 @@ namespace LSystemSpace
 
             // Clamped at 0 so sizes and alphas stay in range after lifetime goes negative. At half
             // life the fraction is 0.5, so shockwave2 alpha is 0.25*255 ≈ 63.
-            lifetimeFraction = (float)Math.Max(0, lifetime/initalLifetime);
+            lifetimeFraction = Math.Max(0, lifetime/initalLifetime);
             for (int i = 0; i < shockwave1Vertex.Length;i++)
             {
                 shockwave1Vertex[i].size = size * 4* (1-lifetimeFraction);
@@ -207,7 +207,7 @@ namespace LSystemSpace
 
                 // The flash shows only while 3f² − 2 > 0, i.e. fraction above about 0.816, which
                 // is roughly the first 18% of the life.
-                flashVertex[i].size = (float)Math.Max(0,(lifetimeFraction * lifetimeFraction * 3 - 2))*size*0.3f;
+                flashVertex[i].size = Math.Max(0,(lifetimeFraction * lifetimeFraction * 3 - 2))*size*0.3f;
                 flashVertex[i].Color.A = (byte)(Math.Max(0, (lifetimeFraction* lifetimeFraction * 3 - 2)) * 255);
 
                 refractVertex[i].size = size * 4 * (1 - lifetimeFraction);

@@ -98,7 +98,7 @@ namespace LSystemSpace
 
             // Clamped at zero so an overshoot on the last frame never gives a negative size or
             // alpha.
-            lifetimeFraction = (float)Math.Max(0, lifetime / initalLifetime);
+            lifetimeFraction = Math.Max(0, lifetime / initalLifetime);
 
             for (int i = 0; i < shockwaveVertex.Length; i++)
             {

@@ -178,7 +178,7 @@ namespace LSystemSpace
                 {
                     // Once health reaches max, building completes on a later frame through the
                     // else branch.
-                    health = (float)Math.Min(maxHealth, health + (float)(rechargeRate * deltaT));
+                    health = Math.Min(maxHealth, health + rechargeRate * deltaT);
                 }
                 else
                 {
