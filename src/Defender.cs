@@ -133,22 +133,22 @@ namespace LSystemSpace
                             // First phase: if the targets include every energy node its owner
                             // still has, the shot would end the game, so the game-over sequence
                             // starts in place of the normal shot.
-                            int numNotDestroyed = 0;
-                            StrongEntity destroyed = null;
+                            int numTargetedNodes = 0;
+                            StrongEntity lastNode = null;
                             Player player = null;
                             foreach (StrongEntity target in targets)
                             {
                                 if (target.whichEntity == ENERGY_NODE)
                                 {
-                                    numNotDestroyed++;
+                                    numTargetedNodes++;
                                     player = target.owner;
-                                    destroyed = target;
+                                    lastNode = target;
                                 }
                             }
-                            if (player != null && numNotDestroyed >= player.entities[ENERGY_NODE].Count && !LSystemGame.instance.gameOver)
+                            if (player != null && numTargetedNodes >= player.entities[ENERGY_NODE].Count && !LSystemGame.instance.gameOver)
                             {
                                 // The delay grows with the distance to the last counted entity.
-                                LSystemGame.instance.GameOver(destroyed, true, 7.5f + 1.5f * Vector3.Distance(Position, destroyed.Position));
+                                LSystemGame.instance.GameOver(lastNode, true, 7.5f + 1.5f * Vector3.Distance(Position, lastNode.Position));
                             }
                             else if (!LSystemGame.instance.justHadGameOver)
                             {
@@ -239,7 +239,7 @@ namespace LSystemSpace
                         FInt dSq = fDistanceSquared(e);
                         if (dSq < fRangeSquared) 
                         {
-                            bool nearderDefender = false;
+                            bool nearerDefender = false;
                             foreach (Player player in LSystemGame.instance.players) 
                             {
                                 if (player != owner) 
@@ -249,13 +249,13 @@ namespace LSystemSpace
                                         Defender d = f as Defender;
                                         if (!d.destroyed && d.isBuilt && d.fDistanceSquared(e) < dSq) 
                                         {
-                                            nearderDefender = true;
+                                            nearerDefender = true;
                                         }
                                     }
                                 }
                             }
 
-                            if (!nearderDefender) 
+                            if (!nearerDefender) 
                             {
                                 targets.Add(e as StrongEntity);
                                 (e as StrongEntity).numTimesTargetedByDefenders++;
