@@ -435,9 +435,9 @@ namespace LSystemSpace
                             foreach (Entity e in p.entities[i])
                             {
                                 float dist = Vector3.DistanceSquared(testChoice.pos, e.Position);
-                                // 1406.25 is 37.5 squared, the reach used when counting entities
+                                // A black hole's safe range is the reach used when counting entities
                                 // near a shield site.
-                                if (dist < 1406.25f)
+                                if (dist < BlackHole.BLACK_HOLE_SAFE_RANGE_SQUARED)
                                 {
                                     if (p == this)
                                     {

@@ -321,7 +321,7 @@ namespace LSystemSpace
             {
                 foreach (StrongEntity e in p.entities[BLACK_HOLE])
                 {
-                    if (distanceSquared(e) < 37.5f * 37.5f)
+                    if (distanceSquared(e) < BlackHole.BLACK_HOLE_SAFE_RANGE_SQUARED)
                     {
                         numTimesProtected++;
                     }
