@@ -31,7 +31,7 @@ namespace LSystemSpace
 
         public Player(float startingEnergy, LSystemGame parent, string name, string possessiveName, Color color)
         {
-            // One list per entity type, sized by ENTITY_MAX, so any type cast to int is a valid
+            // One list per entity type, sized by ENTITY_MAX, so any type constant is a valid
             // index.
             this.entities = new List<Entity>[Entity.ENTITY_MAX];
             this.turretTargets = new List<List<Entity>>();
