@@ -479,7 +479,7 @@ namespace LSystemSpace
             pointEffect.Parameters["ambientLightColor"].SetValue(AMBIENT_COLOR);
             pointEffect.Parameters["diffuseLightColor"].SetValue(DIFFUSE_COLOR);
             pointEffect.Parameters["specularLightColor"].SetValue(new Vector4(1f, 1f, 1f, 1f));
-            pointEffect.Parameters["near"].SetValue(.25f);
+            pointEffect.Parameters["near"].SetValue(Camera.NEAR);
             pointEffect.Parameters["specularPower"].SetValue(5f);
         }
 
@@ -545,13 +545,13 @@ namespace LSystemSpace
 
             // Four thumbnails sized 240x180 at a 1080-line back buffer, scaled with height; e.g.
             // 720 lines gives 160x120.
-            thumbnailTargets = new RenderTarget2D[4];
-            for (int i = 0; i < 4; i++)
+            thumbnailTargets = new RenderTarget2D[LevelBrowser.NUM_THUMBNAILS];
+            for (int i = 0; i < LevelBrowser.NUM_THUMBNAILS; i++)
             {
                 thumbnailTargets[i] = new RenderTarget2D(
                     graphicsDevice,
-                    (int)(240f * graphicsDevice.PresentationParameters.BackBufferHeight / 1080f),
-                    (int)(180f * graphicsDevice.PresentationParameters.BackBufferHeight / 1080f),
+                    (int)(LevelBrowser.THUMBNAIL_WIDTH * graphicsDevice.PresentationParameters.BackBufferHeight / 1080f),
+                    (int)(LevelBrowser.THUMBNAIL_HEIGHT * graphicsDevice.PresentationParameters.BackBufferHeight / 1080f),
                     1, SurfaceFormat.Bgr32
                 );
             }
@@ -644,7 +644,7 @@ namespace LSystemSpace
             int vertI = 0;
             foreach (Player player in LSystemGame.instance.players)
             {
-                foreach (Projectile projectile in player.entities[6])
+                foreach (Projectile projectile in player.entities[Entity.PROJECTILE])
                 {
                     indicesList.Add(vertI);
                     indicesList.Add(vertI + 1);
@@ -1295,22 +1295,22 @@ namespace LSystemSpace
             // below to describe one run.
             foreach (List<Entity> entities in LSystemGame.instance.entities)
             {
-                if (entities == LSystemGame.instance.players[0].entities[ 2 ])
+                if (entities == LSystemGame.instance.players[0].entities[Entity.BLACK_HOLE])
                     blackHoleOffset = index;
-                else if (entities == LSystemGame.instance.players[0].entities[ 1 ])
+                else if (entities == LSystemGame.instance.players[0].entities[Entity.TURRET])
                     turretOffset = index;
-                else if (entities == LSystemGame.instance.players[0].entities[ 0 ])
+                else if (entities == LSystemGame.instance.players[0].entities[Entity.ENERGY_NODE])
                     energyNodeOffset = index;
-                else if (entities == LSystemGame.instance.players[0].entities[ 3 ])
+                else if (entities == LSystemGame.instance.players[0].entities[Entity.DEFENDER])
                     defenderOffset = index;
-                else if (entities == LSystemGame.instance.players[0].entities[ 4 ])
+                else if (entities == LSystemGame.instance.players[0].entities[Entity.MISSILE_TURRET])
                     missileTurretOffset = index;
                 // Lists 6 and 7 of any player, and the effects list, are skipped here. Lists 6 and
                 // 7 are rebuilt separately by copyProjectiles and the missile list below, and
                 // effects draw themselves.
                 bool isPlayer = false;
                 foreach (Player player in LSystemGame.instance.players ) 
-                    if (entities == player.entities[ 7 ] || entities == player.entities[ 6 ])
+                    if (entities == player.entities[Entity.MISSILE] || entities == player.entities[Entity.PROJECTILE])
                         isPlayer = true;
 
                 if (!isPlayer && entities != LSystemGame.instance.effects)
@@ -1373,17 +1373,17 @@ namespace LSystemSpace
             avatarNumVertices = 0;
             foreach (Player player in LSystemGame.instance.players)
             {
-                blackHoleNumVertices += player.entities[ 2 ].Count * 4;
-                energyNodeNumVertices += player.entities[ 0 ].Count * 4;
-                turretNumVertices += player.entities[ 1 ].Count * 4;
-                defenderNumVertices += player.entities[ 3 ].Count * 4;
-                missileTurretNumVertices += player.entities[ 4 ].Count * 4;
-                avatarNumVertices += player.entities[ 5 ].Count * 4;
+                blackHoleNumVertices += player.entities[Entity.BLACK_HOLE].Count * 4;
+                energyNodeNumVertices += player.entities[Entity.ENERGY_NODE].Count * 4;
+                turretNumVertices += player.entities[Entity.TURRET].Count * 4;
+                defenderNumVertices += player.entities[Entity.DEFENDER].Count * 4;
+                missileTurretNumVertices += player.entities[Entity.MISSILE_TURRET].Count * 4;
+                avatarNumVertices += player.entities[Entity.AVATAR].Count * 4;
             }
             copyProjectiles();
             List<VertexPoint> vertices = new List<VertexPoint>();
             foreach (Player player in LSystemGame.instance.players)
-                vertices = copyToPointList(player.entities[7], vertices);
+                vertices = copyToPointList(player.entities[Entity.MISSILE], vertices);
             missilePoints = vertices.ToArray();
         }
 
