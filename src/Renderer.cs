@@ -372,7 +372,7 @@ namespace LSystemSpace
                 // Maps index i to (i/255)^exponent across the full 16-bit range; e.g. exponent 2
                 // sends 128 to about 16448. At i = 255 the product is 65535, which does not fit in
                 // a signed short and is cast as a raw bit pattern.
-                gammaArray[i] = (short)(Math.Pow((double)i / 255.0, exponent) * 65535.0);
+                gammaArray[i] = (short)(Math.Pow(i / 255.0, exponent) * 65535.0);
             }
             GammaRamp gamma = new GammaRamp();
             gamma.SetBlue(gammaArray);
@@ -1233,10 +1233,10 @@ namespace LSystemSpace
             graphicsDevice.RenderState.SourceBlend = Blend.InverseDestinationColor;
             if (!blurScreen)
             {
-                float sp = LSystemGame.instance.GetSkyboxScreenPosition(sunPoint[0].Position).X;
+                float sunScreenX = LSystemGame.instance.GetSkyboxScreenPosition(sunPoint[0].Position).X;
                 bloomEffect.Parameters["RenderedScene"].SetValue(renderedScene);
                 // Maps the sun's screen x from -1..1 to 0..1, e.g. -1 becomes 0 and 0 becomes .5.
-                bloomEffect.Parameters["sunXPos"].SetValue((sp + 1f) / 2f);
+                bloomEffect.Parameters["sunXPos"].SetValue((sunScreenX + 1f) / 2f);
                 bloomEffect.CommitChanges();
                 bloomEffect.Begin();
                 bloomEffect.CurrentTechnique.Passes[2].Begin();
@@ -1308,12 +1308,12 @@ namespace LSystemSpace
                 // Lists 6 and 7 of any player, and the effects list, are skipped here. Lists 6 and
                 // 7 are rebuilt separately by copyProjectiles and the missile list below, and
                 // effects draw themselves.
-                bool isPlayer = false;
+                bool isProjectileOrMissileList = false;
                 foreach (Player player in LSystemGame.instance.players ) 
                     if (entities == player.entities[Entity.MISSILE] || entities == player.entities[Entity.PROJECTILE])
-                        isPlayer = true;
+                        isProjectileOrMissileList = true;
 
-                if (!isPlayer && entities != LSystemGame.instance.effects)
+                if (!isProjectileOrMissileList && entities != LSystemGame.instance.effects)
                 {
                     foreach (Entity entity in entities)
                     {
