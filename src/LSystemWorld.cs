@@ -335,12 +335,12 @@ namespace LSystemSpace
                         weightedAverage += (child.getVertex().Position+node.getVertex().Position) * (length/2);
                         // min3 and max3 start at the origin, so the bounding box always contains
                         // the origin, where the root sits.
-                        min3.X = (float)Math.Min(min3.X, child.getVertex().Position.X);
-                        min3.Y = (float)Math.Min(min3.Y, child.getVertex().Position.Y);
-                        min3.Z = (float)Math.Min(min3.Z, child.getVertex().Position.Z);
-                        max3.X = (float)Math.Max(max3.X, child.getVertex().Position.X);
-                        max3.Y = (float)Math.Max(max3.Y, child.getVertex().Position.Y);
-                        max3.Z = (float)Math.Max(max3.Z, child.getVertex().Position.Z);
+                        min3.X = Math.Min(min3.X, child.getVertex().Position.X);
+                        min3.Y = Math.Min(min3.Y, child.getVertex().Position.Y);
+                        min3.Z = Math.Min(min3.Z, child.getVertex().Position.Z);
+                        max3.X = Math.Max(max3.X, child.getVertex().Position.X);
+                        max3.Y = Math.Max(max3.Y, child.getVertex().Position.Y);
+                        max3.Z = Math.Max(max3.Z, child.getVertex().Position.Z);
                     }
                     newQueue.AddRange(children);
                 }
@@ -360,8 +360,8 @@ namespace LSystemSpace
                 List<LSystemNode> newQueue = new List<LSystemNode>();
                 foreach (LSystemNode node in queue)
                 {
-                    maxDistanceFromCenter = (float)Math.Max(maxDistanceFromCenter, Vector3.Distance(node.getVertex().Position, centerOfMass));
-                    maxDistanceFromPositionalCenter = (float)Math.Max(maxDistanceFromPositionalCenter, Vector3.Distance(node.getVertex().Position, positionalCenter));
+                    maxDistanceFromCenter = Math.Max(maxDistanceFromCenter, Vector3.Distance(node.getVertex().Position, centerOfMass));
+                    maxDistanceFromPositionalCenter = Math.Max(maxDistanceFromPositionalCenter, Vector3.Distance(node.getVertex().Position, positionalCenter));
                     newQueue.AddRange(node.getChildren());
                 }
                 queue = newQueue;
