@@ -81,12 +81,12 @@ namespace LSystemSpace
             // Weighted pick over the cumulative weights, which sum to 1: a draw of 0.4 passes 0.35
             // and stops at index 1 (0.45 > 0.4). If float rounding leaves the total at or below
             // the draw, skyboxNum keeps its default of 0.
-            float sum = rand();
+            float draw = rand();
             float total = 0;
             for (int i = 0; i < likelihoodWeights.Length; ++i)
             {
                 total += likelihoodWeights[i];
-                if (total > sum)
+                if (total > draw)
                 {
                     skyboxNum = i;
                     break;
@@ -432,10 +432,10 @@ namespace LSystemSpace
                     List<LSystemRule> newRules = new List<LSystemRule>();
                     // The negated expinv draw is used as a child count, capped at 10; a 1 percent
                     // chance forces 0 children.
-                    float length = -Utility.expinv(0.25f, rand());
-                    length = Math.Min(length, 10);
-                    if (rand() < 0.01) length = 0;
-                    for (int j = 0; j < length; ++j)
+                    float numChildren = -Utility.expinv(0.25f, rand());
+                    numChildren = Math.Min(numChildren, 10);
+                    if (rand() < 0.01) numChildren = 0;
+                    for (int j = 0; j < numChildren; ++j)
                     {
                         int newindex = (int)Math.Round(Utility.uniforminv(i, param.ruleSpread, rand())) % numRules;
                         // Only the first child may reuse rule i; later children are redrawn until
