@@ -46,7 +46,7 @@ namespace LSystemSpace
             this.rule = rule;
             this.length = rule.getLength();
 
-            Vector3 direction = new Vector3(length, 0, 0);
+            Vector3 segment = new Vector3(length, 0, 0);
 
             Vector3 parentPos;
             Quaternion parentRot;
@@ -78,7 +78,7 @@ namespace LSystemSpace
             this.vertex = new VertexLineModel();
             // The segment is the X axis scaled by length, rotated by the combined orientation and
             // offset from the parent.
-            Position = Vector3.Transform(direction, this.direction) + parentPos;
+            Position = Vector3.Transform(segment, this.direction) + parentPos;
             vertex.Color = rule.getColor();
 
             this.parent = parent;
