@@ -129,8 +129,7 @@ namespace LSystemSpace {
         public void Update(float deltaT)
         {
 
-            float oldlifetime = lifetime;
-            float oldproportion = oldlifetime / initialLifeTime;
+            float oldproportion = lifetime / initialLifeTime;
             lifetime -= deltaT;
             timeSinceCreation += deltaT;
             if (lifetime <= 0)
@@ -164,7 +163,7 @@ namespace LSystemSpace {
             // Vortex keeps a negative proportion while dying, so its phase keeps running.
             if (type != Type.Vortex)
             {
-                proportion = (float)Math.Max(0, proportion);
+                proportion = Math.Max(0, proportion);
             }
             for (int i = 0; i < numParticles; ++i)
             {
@@ -180,7 +179,7 @@ namespace LSystemSpace {
                     if ((proportion + lifetimeOffsets[i]) % 1 > 0.5f && (oldproportion + lifetimeOffsets[i]) % 1 < 0.5f)
                     {
                         particles[i].Position = emitterPos;
-                        velocities[i] = Utility.randomVector(r) * minSpeed + LSystemGame.instance.avatar.velocity * 0.5f * 0.25f;
+                        velocities[i] = Utility.randomVector(r) * minSpeed + LSystemGame.instance.avatar.velocity * AVATAR_LAUNCH_SPEED_RATIO * 0.25f;
                     }
                     particles[i].Position += deltaT * (velocities[i] + LSystemGame.instance.avatar.velocity * AVATAR_TRACK_SPEED_RATIO);
                 }
