@@ -17,7 +17,7 @@ namespace LSystemSpace
         /// X, Y, Z with depth.
         /// </summary>
         EdgeKdNode edgeRoot;
-        float bestDistance;
+        float bestDistanceSq;
         /// <summary>
         /// Widens every pruning test in the nearest-edge search, because an edge can reach this far
         /// past the endpoint it was sorted by.
@@ -148,7 +148,7 @@ namespace LSystemSpace
             numTests = 0;
             // Any real squared distance is below this start value, so the first node visited
             // becomes the best.
-            bestDistance = 1e+10f;
+            bestDistanceSq = 1e+10f;
             EdgeKdNode edgeNode = NNSearch(edgeRoot, point, null, 0);
             if (edgeNode == null)
             {
@@ -161,7 +161,7 @@ namespace LSystemSpace
         }
 
         /// <summary>
-        /// Depth-first nearest-neighbour search; bestDistance is a field shared across calls, so
+        /// Depth-first nearest-neighbour search; bestDistanceSq is a field shared across calls, so
         /// this is not reentrant.
         /// </summary>
         private EdgeKdNode NNSearch(EdgeKdNode node, Vector3 point, EdgeKdNode best, int depth)
@@ -174,33 +174,33 @@ namespace LSystemSpace
             float distSq = DistanceSquaredToEdge(point, node);
             // A null best always takes the current node, even if its distance equals the start
             // value.
-            if (best == null || distSq < bestDistance)
+            if (best == null || distSq < bestDistanceSq)
             {
                 best = node;
-                bestDistance = distSq;
+                bestDistanceSq = distSq;
             }
             EdgeKdNode goodChild;
             EdgeKdNode badChild;
-            bool cart = false;
+            bool pointIsLeft = false;
             float axisDist;
             if (depth % 3 == 0)
             {
-                cart = point.X < node.point1.X;
+                pointIsLeft = point.X < node.point1.X;
                 // Distance to the splitting plane less the longest edge length; a negative value
                 // means an edge on the far side may still pass near the point.
                 axisDist = Math.Abs(point.X - node.point1.X) - maxEdgeLength;
             }
             else if (depth % 3 == 1)
             {
-                cart = point.Y < node.point1.Y;
+                pointIsLeft = point.Y < node.point1.Y;
                 axisDist = Math.Abs(point.Y - node.point1.Y) - maxEdgeLength;
             }
             else
             {
-                cart = point.Z < node.point1.Z;
+                pointIsLeft = point.Z < node.point1.Z;
                 axisDist = Math.Abs(point.Z - node.point1.Z) - maxEdgeLength;
             }
-            if (cart)
+            if (pointIsLeft)
             {
                 goodChild = node.leftChild;
                 badChild = node.rightChild;
@@ -211,12 +211,12 @@ namespace LSystemSpace
                 badChild = node.leftChild;
             }
             
-            // The near side is searched first so bestDistance shrinks before the far side is
+            // The near side is searched first so bestDistanceSq shrinks before the far side is
             // tested.
             best = NNSearch(goodChild, point, best, depth + 1);
             // The far side is skipped only when even an edge reaching maxEdgeLength toward the
             // point could not beat the best squared distance.
-            if (axisDist < 0 || axisDist * axisDist < bestDistance)
+            if (axisDist < 0 || axisDist * axisDist < bestDistanceSq)
                 best = NNSearch(badChild, point, best, depth + 1);
             
             return best;
@@ -293,24 +293,24 @@ namespace LSystemSpace
             }
             PointKdNode goodChild;
             PointKdNode badChild;
-            bool cart = false;
+            bool pointIsLeft = false;
             float axisDist;
             if (depth % 3 == 0)
             {
-                cart = point.X < node.point.X;
+                pointIsLeft = point.X < node.point.X;
                 axisDist = Math.Abs(point.X - node.point.X) - range;
             }
             else if (depth % 3 == 1)
             {
-                cart = point.Y < node.point.Y;
+                pointIsLeft = point.Y < node.point.Y;
                 axisDist = Math.Abs(point.Y - node.point.Y) - range;
             }
             else
             {
-                cart = point.Z < node.point.Z;
+                pointIsLeft = point.Z < node.point.Z;
                 axisDist = Math.Abs(point.Z - node.point.Z) - range;
             }
-            if (cart)
+            if (pointIsLeft)
             {
                 goodChild = node.leftChild;
                 badChild = node.rightChild;
