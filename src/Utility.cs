@@ -77,7 +77,7 @@ namespace LSystemSpace
                 case Keys.D9: if (!shift) return "9"; else return "(";
                 // Number pad keys ignore shift.
                 case Keys.NumPad0: return "0";
-                case Keys.NumPad1: return "1"; ;
+                case Keys.NumPad1: return "1";
                 case Keys.NumPad2: return "2";
                 case Keys.NumPad3: return "3";
                 case Keys.NumPad4: return "4";
@@ -87,7 +87,7 @@ namespace LSystemSpace
                 case Keys.NumPad8: return "8";
                 case Keys.NumPad9: return "9";
                 case Keys.Add: return "+";
-                case Keys.Subtract: return "-"; ;
+                case Keys.Subtract: return "-";
                 case Keys.Multiply: return "*";
                 case Keys.Divide: return "/";
                 case Keys.Decimal: return ".";
